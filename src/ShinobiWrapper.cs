@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class ShinobiWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyInterface {
+
+    private float cumulativeTime;
+    private float ATTACK_INTERVAL = 1f;
+
+    public ShinobiWrapper()
+    {
+    }
+
+    // Update is called once per frame
+    private void Update () {
+        base.Update();
+
+        this.attack();
+        this.move();
+    }
+		
+    public override void dead () {
+        Destroy(this.gameObject);
+        GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+        Instantiate(instance);
+    }
+
+    #region implemented abstract members of EnemyInterface
+
+    public EnemyType.Type getEnemyType ()
+    {
+        return EnemyType.Type.NORMAL;
+    }
+
+    #endregion
+
+    void attack () {
+        if (cumulativeTime >= ATTACK_INTERVAL) {
+            this.characterAnimation.CrossFade("attack");
+            this.characterAnimation.CrossFadeQueued("idle");
+            ATTACK_INTERVAL = Random.Range(0.5f, 2f);
+            cumulativeTime = 0f;
+        }
+        cumulativeTime += Time.deltaTime;
+    }
+}
