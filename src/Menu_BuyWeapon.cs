@@ -166,9 +166,9 @@ public class Menu_BuyWeapon : EX2D_GUIController
 		switch(buttonWeaponType){
             // Fire builds its key from the type constant while the other types use named key
             // constants.
-            case WeaponDataController.KATANATYPE_FIRE: PlayerPrefs.SetInt("WeaponLvl_" + WeaponDataController.KATANATYPE_FIRE, nextWeaponLevel); break;
-			case WeaponDataController.KATANATYPE_WATER: PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_WATER, nextWeaponLevel); break;
-			case WeaponDataController.KATANATYPE_LIGHTENING: PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_LIGHTENING, nextWeaponLevel); break;
+            case WeaponCollisionController.KATANATYPE_FIRE: PlayerPrefs.SetInt("WeaponLvl_" + WeaponCollisionController.KATANATYPE_FIRE, nextWeaponLevel); break;
+			case WeaponCollisionController.KATANATYPE_WATER: PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_WATER, nextWeaponLevel); break;
+			case WeaponCollisionController.KATANATYPE_LIGHTENING: PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_LIGHTENING, nextWeaponLevel); break;
 		}
 
 		// Saved immediately so the new level persists even if the game quits.
