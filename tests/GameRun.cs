@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>
+	/// The game started by the player's own Session, in a load context of its own, so every run
+	/// starts from the fresh statics a new process has. Commands go in as on the player's input.
+	/// </summary>
+	public sealed class GameRun : IDisposable
+	{
+		sealed class Isolated : AssemblyLoadContext
+		{
+			public Isolated() : base(true)
+			{
+			}
+
+			protected override Assembly Load(AssemblyName name)
+			{
+				return name.Name == "player" || name.Name == "Game" || name.Name == "Stubs"
+					? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"))
+					: null;
+			}
+		}
+
+		readonly Isolated context = new Isolated();
+		object session;
+		public readonly string PrefsFile;
+		public readonly string Started;
+
+		public GameRun(int seed = 1, string prefsFile = null)
+		{
+			PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
+			Type sessionType = context.LoadFromAssemblyName(new AssemblyName("player")).GetType("Player.Session");
+			Started = Capture(() => session = Activator.CreateInstance(sessionType, PrefsFile, (int?)seed));
+		}
+
+		static string Capture(Action action)
+		{
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			return output.ToString();
+		}
+
+		/// <summary>
+		/// Runs the commands, one a line, and returns what they printed.
+		/// </summary>
+		public string Do(params string[] commands)
+		{
+			MethodInfo run = session.GetType().GetMethod("Run");
+			return Capture(() =>
+			{
+				foreach (string command in commands)
+				{
+					run.Invoke(session, new object[] { command });
+				}
+			});
+		}
+
+		/// <summary>
+		/// The screen's text after the commands.
+		/// </summary>
+		public string Screen(params string[] commands)
+		{
+			Do(commands);
+			return Do("screen");
+		}
+
+		public Type Type(string name)
+		{
+			foreach (Assembly assembly in context.Assemblies)
+			{
+				Type type = assembly.GetType(name);
+				if (type != null)
+				{
+					return type;
+				}
+			}
+			throw new ArgumentException(name);
+		}
+
+		/// <summary>
+		/// A static field or property of the game or its stand-ins, "GameData.totalkill".
+		/// </summary>
+		public object Get(string member)
+		{
+			int dot = member.LastIndexOf('.');
+			Type type = Type(member.Substring(0, dot));
+			string name = member.Substring(dot + 1);
+			FieldInfo field = type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			return field != null ? field.GetValue(null) : type.GetProperty(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+		}
+
+		public void Set(string member, object value)
+		{
+			int dot = member.LastIndexOf('.');
+			Type(member.Substring(0, dot)).GetField(member.Substring(dot + 1), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
+		}
+
+		/// <summary>
+		/// The scene's one instance of a singleton, as the game gets it.
+		/// </summary>
+		public dynamic Instance(string typeName)
+		{
+			return Type(typeName).GetMethod("GetInstance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy).Invoke(null, null);
+		}
+
+		public int Pref(string key)
+		{
+			foreach (string line in Do("prefs").Split('\n'))
+			{
+				if (line.StartsWith(key + " = "))
+				{
+					return int.Parse(line.Substring(key.Length + 3));
+				}
+			}
+			return -1;
+		}
+
+		public void Dispose()
+		{
+			context.Unload();
+			File.Delete(PrefsFile);
+		}
+	}
+}
