@@ -487,9 +487,13 @@ namespace Player
 			return menu;
 		}
 
-		static ShopItemScroller Scroller(Transform menu)
+		/// <summary>
+		/// The list scrolls up from where its clipping area starts.
+		/// </summary>
+		static ShopItemScroller Scroller(Transform menu, out exClipping clippingArea)
 		{
-			return Make("WeaponListContainer", menu, 0f, 150f, 0f).AddComponent<ShopItemScroller>();
+			clippingArea = Make("ClippingArea", menu, 0f, 200f, 0f).AddComponent<exClipping>();
+			return Make("WeaponListContainer", clippingArea.transform, 0f, 0f, 0f).AddComponent<ShopItemScroller>();
 		}
 
 		static void MakeGUI()
@@ -509,14 +513,12 @@ namespace Player
 			title.seDisableIcon = Sprite(Button(title.transform, "SeButton", -250f, -260f, title.gameObject, 100f).transform, "SeDisableIcon", 0f, 0f).gameObject;
 
 			Menu_Shop shop = Menu<Menu_Shop>("Menu_Shop", gui, MENU, 0f);
-			shop.weaponListContainer = Scroller(shop.transform);
-			shop.clippingArea = Make("ClippingArea", shop.transform, 0f, 0f, 0f).AddComponent<exClipping>();
+			shop.weaponListContainer = Scroller(shop.transform, out shop.clippingArea);
 			shop.currentMoneyText = Label(shop.transform, "MoneyText", 300f, 280f);
 			Button(shop.transform, "BackButton", -380f, 280f, shop.gameObject);
 
 			Menu_BuyWeapon buyWeapon = Menu<Menu_BuyWeapon>("Menu_BuyWeapon", gui, MENU, 0f);
-			buyWeapon.weaponListContainer = Scroller(buyWeapon.transform);
-			buyWeapon.clippingArea = Make("ClippingArea", buyWeapon.transform, 0f, 0f, 0f).AddComponent<exClipping>();
+			buyWeapon.weaponListContainer = Scroller(buyWeapon.transform, out buyWeapon.clippingArea);
 			buyWeapon.currentMoneyText = Label(buyWeapon.transform, "MoneyText", 300f, 280f);
 			buyWeapon.backButtonCollider = Button(buyWeapon.transform, "BackButton", -380f, 280f, buyWeapon.gameObject).GetComponent<BoxCollider>();
 

@@ -119,6 +119,14 @@ namespace Tests
 			return Type(typeName).GetMethod("GetInstance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy).Invoke(null, null);
 		}
 
+		/// <summary>
+		/// The active object of that name.
+		/// </summary>
+		public dynamic Find(string name)
+		{
+			return Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { name });
+		}
+
 		public int Pref(string key)
 		{
 			foreach (string line in Do("prefs").Split('\n'))
