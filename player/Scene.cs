@@ -476,9 +476,9 @@ namespace Player
 		//---------------------------------------------------------------------
 		// GUI
 
-		static T Menu<T>(string name, Transform parent, GameManager.Mode mode, float z) where T : EX2D_GUIController
+		static T Menu<T>(string name, Transform parent, GameManager.Mode mode) where T : EX2D_GUIController
 		{
-			GameObject go = Make(name, parent, 0f, 0f, z);
+			GameObject go = Make(name, parent, 0f, 0f, 0f);
 			go.layer = LAYER_GUI;
 			T menu = go.AddComponent<T>();
 			menu.GUICamera = guiCamera;
@@ -496,15 +496,24 @@ namespace Player
 			return Make("WeaponListContainer", clippingArea.transform, 0f, 0f, 0f).AddComponent<ShopItemScroller>();
 		}
 
+		/// <summary>
+		/// The title at the back, the other menus in front of it (help opens over it), popups in
+		/// front of the menus, the confirmation popup in front of all.
+		/// </summary>
 		static void MakeGUI()
 		{
 			Transform gui = Make("GUI", null, 0f, 0f, 0f).transform;
 			gui.gameObject.layer = LAYER_GUI;
 			GUIManager manager = gui.gameObject.AddComponent<GUIManager>();
+			// Menus sit at zero under their holder, which sets how near the camera they are.
+			Transform back = Make("Back", gui, 0f, 0f, 0f).transform;
+			Transform menus = Make("Menus", gui, 0f, 0f, -5f).transform;
+			Transform popups = Make("Popups", gui, 0f, 0f, -10f).transform;
+			Transform front = Make("Front", gui, 0f, 0f, -20f).transform;
 			const GameManager.Mode MENU = GameManager.Mode.Menu;
 			const GameManager.Mode GAME = GameManager.Mode.Game;
 
-			Menu_Title title = Menu<Menu_Title>("Menu_Title", gui, MENU, 0f);
+			Menu_Title title = Menu<Menu_Title>("Menu_Title", back, MENU);
 			Button(title.transform, "StartButton", 0f, 40f, title.gameObject);
 			Button(title.transform, "ShopButton", 0f, -40f, title.gameObject);
 			Button(title.transform, "ScoreButton", 0f, -120f, title.gameObject);
@@ -512,17 +521,17 @@ namespace Player
 			title.bgmDisableIcon = Sprite(Button(title.transform, "BgmButton", -380f, -260f, title.gameObject, 100f).transform, "BgmDisableIcon", 0f, 0f).gameObject;
 			title.seDisableIcon = Sprite(Button(title.transform, "SeButton", -250f, -260f, title.gameObject, 100f).transform, "SeDisableIcon", 0f, 0f).gameObject;
 
-			Menu_Shop shop = Menu<Menu_Shop>("Menu_Shop", gui, MENU, 0f);
+			Menu_Shop shop = Menu<Menu_Shop>("Menu_Shop", menus, MENU);
 			shop.weaponListContainer = Scroller(shop.transform, out shop.clippingArea);
 			shop.currentMoneyText = Label(shop.transform, "MoneyText", 300f, 280f);
 			Button(shop.transform, "BackButton", -380f, 280f, shop.gameObject);
 
-			Menu_BuyWeapon buyWeapon = Menu<Menu_BuyWeapon>("Menu_BuyWeapon", gui, MENU, 0f);
+			Menu_BuyWeapon buyWeapon = Menu<Menu_BuyWeapon>("Menu_BuyWeapon", menus, MENU);
 			buyWeapon.weaponListContainer = Scroller(buyWeapon.transform, out buyWeapon.clippingArea);
 			buyWeapon.currentMoneyText = Label(buyWeapon.transform, "MoneyText", 300f, 280f);
 			buyWeapon.backButtonCollider = Button(buyWeapon.transform, "BackButton", -380f, 280f, buyWeapon.gameObject).GetComponent<BoxCollider>();
 
-			Menu_Score score = Menu<Menu_Score>("Menu_Score", gui, MENU, 0f);
+			Menu_Score score = Menu<Menu_Score>("Menu_Score", menus, MENU);
 			score.scoreComboContainer = Make("ScoreComboContainer", score.transform, 0f, 200f, 0f);
 			Button(score.transform, "BackButton", -380f, 280f, score.gameObject);
 			GameObject scoreRow = Prefab("ScoreComboListItem");
@@ -532,14 +541,14 @@ namespace Player
 			score.scoreComboListItemPrefab.comboText = Label(scoreRow.transform, "Combo", 100f, 0f);
 			score.scoreComboListItemPrefab.twitterButton = Button(scoreRow.transform, "TwitterButton", 300f, 0f, null, 80f, 30f);
 
-			Menu_Help help = Menu<Menu_Help>("Menu_Help", gui, MENU, 0f);
+			Menu_Help help = Menu<Menu_Help>("Menu_Help", menus, MENU);
 			Button(help.transform, "BackButton", -380f, 280f, help.gameObject);
 			help.button = Button(help.transform, "ControlButton", 0f, 120f, help.gameObject).gameObject;
 			Button(help.transform, "SpAttackButton", 0f, 40f, help.gameObject);
 			Button(help.transform, "ElementButton", 0f, -40f, help.gameObject);
 			Button(help.transform, "CreditButton", 0f, -120f, help.gameObject);
 
-			Menu_Control control = Menu<Menu_Control>("Menu_Control", gui, MENU, 0f);
+			Menu_Control control = Menu<Menu_Control>("Menu_Control", menus, MENU);
 			Button(control.transform, "BackButton", -380f, 280f, control.gameObject);
 			control.helpArray = new[] {
 				Label(control.transform, "ControlPage", 0f, 0f, "Tap the upper half to slash high, the lower half to slash low.\nHold a finger down to defend.").gameObject,
@@ -547,7 +556,7 @@ namespace Player
 				Label(control.transform, "ElementPage", 0f, 0f, "Water beats fire, lightning beats water, fire beats lightning.\nThe right sword does double damage, the wrong one half.").gameObject,
 				Label(control.transform, "CreditPage", 0f, 0f, "Made with Unity, ex2D, SmoothMoves and iTween.").gameObject };
 
-			Menu_GameOverAndClear result = Menu<Menu_GameOverAndClear>("Menu_GameOverAndClear", gui, GAME, 0f);
+			Menu_GameOverAndClear result = Menu<Menu_GameOverAndClear>("Menu_GameOverAndClear", menus, GAME);
 			result.gameOverOrStageClearText = Label(result.transform, "Title", 0f, 200f);
 			result.killedText = Label(result.transform, "Killed", 100f, 100f);
 			result.bountyText = Label(result.transform, "Bounty", 100f, 50f);
@@ -558,7 +567,7 @@ namespace Player
 			result.buttonText = Label(result.button.transform, "ButtonText", 0f, 0f);
 			result.twitterButton = Button(result.transform, "TwitterButton", 300f, -180f, result.gameObject, 100f);
 
-			Menu_Ending ending = Menu<Menu_Ending>("Menu_Ending", gui, GAME, 0f);
+			Menu_Ending ending = Menu<Menu_Ending>("Menu_Ending", menus, GAME);
 			ending.endingImgs = new[] {
 				Sprite(ending.transform, "DeadEndImage", 0f, 100f),
 				Sprite(ending.transform, "NormalEndImage", 0f, 100f),
@@ -569,26 +578,26 @@ namespace Player
 				Label(ending.transform, "TrueEndMessage", -150f, -300f, "The queen has fallen and not one shadow escaped.\nDawn rises over the castle at last.").gameObject };
 			ending.button = Button(ending.transform, "Button", 0f, -250f, ending.gameObject).gameObject;
 
-			Popup_Help helpPopup = Menu<Popup_Help>("Popup_Help", gui, GAME, -10f);
+			Popup_Help helpPopup = Menu<Popup_Help>("Popup_Help", popups, GAME);
 			Label(helpPopup.transform, "HelpText", 0f, 100f, "Tap to slash, hold to defend, flick up for your special attack.");
 			Button(helpPopup.transform, "StartButton", 0f, -150f, helpPopup.gameObject);
 
-			Popup_Pause pause = Menu<Popup_Pause>("Popup_Pause", gui, GAME, -10f);
+			Popup_Pause pause = Menu<Popup_Pause>("Popup_Pause", popups, GAME);
 			Button(pause.transform, "ResumeButton", 0f, 40f, pause.gameObject);
 			Button(pause.transform, "Back2TitleButton", 0f, -40f, pause.gameObject);
 
-			Popup_Common common = Menu<Popup_Common>("Popup_Common", gui, MENU, -20f);
+			Popup_Common common = Menu<Popup_Common>("Popup_Common", front, MENU);
 			common.commonText = Label(common.transform, "CommonText", 0f, 60f);
 			common.okButton = Button(common.transform, "OKButton", -100f, -60f, common.gameObject).gameObject;
 			common.cancelButton = Button(common.transform, "CancelButton", 100f, -60f, common.gameObject).gameObject;
 			common.scroller = buyWeapon.weaponListContainer;
 
-			Popup_Message message = Menu<Popup_Message>("Popup_Message", gui, GAME, -10f);
+			Popup_Message message = Menu<Popup_Message>("Popup_Message", popups, GAME);
 			message.msgBg = Make("MessageFrame", message.transform, 0f, 100f, 0f).AddComponent<exSpriteBorder>();
 			message.messageText = Label(message.transform, "MessageText", 0f, 100f);
 			Button(message.transform, "NextButton", 0f, -200f, message.gameObject, 800f, 200f).MethodToInvoke = "OnMsgButtonPressed";
 
-			GameMainUiController gameUI = Menu<GameMainUiController>("GameMain", gui, GAME, 0f);
+			GameMainUiController gameUI = Menu<GameMainUiController>("GameMain", back, GAME);
 			gameUI.moneyText = Label(gameUI.transform, "MoneyText", 380f, 280f, "0");
 			gameUI.hpText = Label(gameUI.transform, "HpText", -380f, 280f);
 			gameUI.comboText = Label(gameUI.transform, "ComboText", 300f, 150f, "Combo");

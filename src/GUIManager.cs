@@ -145,9 +145,10 @@ public class GUIManager : EL_Singleton<GUIManager>
                 continue;
             }
 			
-            // Menus that are mid-animation (neither Opened nor Closed) are left alone so their
-            // transition is not interrupted.
-            if ( entry.Value.GetState() == EX2D_GUIController.State.Opened || entry.Value.GetState() == EX2D_GUIController.State.Closed)
+            // Only open menus are closed: menus that are mid-animation are left alone so their
+            // transition is not interrupted, and a closed menu would only get a close tween that
+            // runs, and closes it, the next time it opens.
+            if ( entry.Value.GetState() == EX2D_GUIController.State.Opened)
             {
                 entry.Value.Close("Default");
             }
