@@ -1,0 +1,229 @@
+using System;
+using Xunit;
+
+namespace Tests
+{
+	public class RunTests
+	{
+		static dynamic[] Enemies(GameRun game)
+		{
+			return game.Instance("EnemyContainerController").getEnemies();
+		}
+
+		static dynamic GameUI(GameRun game)
+		{
+			return game.Type("GUIManager").GetMethod("GetGameUI").Invoke(null, null);
+		}
+
+		/// <summary>
+		/// Title, StartButton, then the help popup's StartButton.
+		/// </summary>
+		static void StartRun(GameRun game)
+		{
+			game.Do("tap StartButton", "wait 0.5", "tap StartButton", "wait 0.3");
+		}
+
+		/// <summary>
+		/// Waits until the first enemy is within the sword's reach and swings until it dies.
+		/// </summary>
+		static dynamic KillFirstEnemy(GameRun game)
+		{
+			while (Enemies(game).Length == 0)
+			{
+				game.Do("wait 0.1");
+			}
+			dynamic enemy = Enemies(game)[0];
+			while ((float)enemy.transform.position.x > -170f)
+			{
+				game.Do("wait 0.05");
+			}
+			for (int i = 0; i < 10 && (int)game.Get("GameData.totalkill") == 0; i++)
+			{
+				game.Do("touch 0.5 0.3", "wait 0.45");
+			}
+			return enemy;
+		}
+
+		[Fact]
+		public void StartLoadsStageOneTheHeroAndTheGameUIAndTheHelpPopupHoldsTheGame()
+		{
+			using (GameRun game = new GameRun())
+			{
+				Assert.Matches("sound: StgBGM[123]", game.Do("tap StartButton"));
+				string screen = game.Screen("wait 0.1");
+				Assert.Contains("Popup_Help", screen);
+				Assert.Contains("GameMain\n  MoneyText: 0\n  HpText: 03\n  [PauseButton]\n  [ChangeButton]", screen);
+				Assert.Contains("run: stage 1, hp 3", screen);
+				Assert.NotNull(game.Find("background01(Clone)"));
+				Assert.False((bool)game.Get("GameData.isPause"));
+
+				game.Do("wait 0.3");
+				Assert.True((bool)game.Get("GameData.isPause"));
+				game.Do("wait 5");
+				Assert.Empty(Enemies(game));
+
+				game.Do("tap StartButton");
+				Assert.False((bool)game.Get("GameData.isPause"));
+				Assert.False((bool)game.Get("CharacterMotion.isKeyEnabled"));
+				Assert.DoesNotContain("Popup_Help", game.Screen("wait 0.25"));
+				Assert.True((bool)game.Get("CharacterMotion.isKeyEnabled"));
+			}
+		}
+
+		[Fact]
+		public void EnemiesComeFromTheRightAndKillsPayWhileThoseThatGetPastAreMissed()
+		{
+			using (GameRun game = new GameRun())
+			{
+				StartRun(game);
+				while (Enemies(game).Length == 0)
+				{
+					game.Do("wait 0.1");
+				}
+				dynamic enemy = Enemies(game)[0];
+				float x = enemy.transform.position.x;
+				Assert.True(x > 480f);
+				game.Do("wait 1");
+				Assert.True((float)enemy.transform.position.x < x);
+
+				int bounty = enemy.characterStatus.money;
+				KillFirstEnemy(game);
+				Assert.Equal(1, (int)game.Get("GameData.totalkill"));
+				Assert.Equal(1, game.Pref("kills"));
+				Assert.Equal(500 + bounty, game.Pref("money"));
+				Assert.Equal(1f, (float)game.Get("GameData.spGauge"));
+				string screen = game.Do("screen");
+				Assert.Contains("MoneyText: " + bounty, screen);
+				Assert.Contains("ComboValue: 1", screen);
+				Assert.True((float)GameUI(game).stageProgressClip.width > 0f);
+
+				// Defending, the hero lets the others walk past.
+				game.Do("hold 0.5 0.5 20");
+				Assert.True((int)game.Get("GameData.missedCount") > 0);
+			}
+		}
+
+		[Fact]
+		public void AFullGaugeAndAnUpwardFlickFireTheWeaponsSkill()
+		{
+			using (GameRun game = new GameRun())
+			{
+				StartRun(game);
+				game.Set("GameData.spGauge", 4f);
+				game.Do("drag 0.5 0.3 0.5 0.6");
+				Assert.Null(game.Find("MgicRuneEffect(Clone)"));
+				Assert.Equal(4f, (float)game.Get("GameData.spGauge"));
+
+				while (Enemies(game).Length == 0 || (float)Enemies(game)[0].transform.position.x > 0f)
+				{
+					game.Do("wait 0.1");
+				}
+				game.Set("GameData.spGauge", 5f);
+				string output = game.Do("drag 0.5 0.3 0.5 0.6", "wait 0.1");
+				Assert.Matches("sound: Baku0[12]", output);
+				Assert.NotNull(game.Find("MgicRuneEffect(Clone)"));
+				Assert.Equal(0f, (float)game.Get("GameData.spGauge"));
+				game.Do("wait 2");
+				Assert.Equal(1, (int)game.Get("GameData.totalkill"));
+			}
+		}
+
+		[Fact]
+		public void ChangingWeaponTakesTheNextOwnedSwordAndSavesIt()
+		{
+			using (GameRun game = new GameRun())
+			{
+				StartRun(game);
+				Assert.Contains("sound: Change1", game.Do("tap ChangeButton"));
+				string screen = game.Do("screen");
+				Assert.Contains("sword watersword_s level 1, attack 2", screen);
+				Assert.Equal(1, game.Pref("EquippedWeapon"));
+				Assert.NotNull(game.Find("WaterSwordEffect(Clone)"));
+
+				game.Do("key A");
+				Assert.Contains("sword katana level 1", game.Do("screen"));
+				Assert.Equal(2, game.Pref("EquippedWeapon"));
+
+				// Not while swinging.
+				game.Do("touch 0.5 0.7", "key A");
+				Assert.Equal(2, game.Pref("EquippedWeapon"));
+				game.Do("wait 0.5", "key A");
+				Assert.Equal(0, game.Pref("EquippedWeapon"));
+			}
+		}
+
+		[Fact]
+		public void PauseHoldsTheGameAndBackToTitleSavesTheRunsScore()
+		{
+			using (GameRun game = new GameRun())
+			{
+				StartRun(game);
+				game.Do("wait 4");
+				dynamic enemy = Enemies(game)[0];
+				string screen = game.Screen("tap PauseButton", "wait 0.5");
+				Assert.Contains("Popup_Pause", screen);
+				float x = enemy.transform.position.x;
+				float progress = GameUI(game).stageProgressClip.width;
+				game.Do("wait 2");
+				Assert.Equal(x, (float)enemy.transform.position.x);
+				Assert.Equal(progress, (float)GameUI(game).stageProgressClip.width);
+
+				screen = game.Screen("tap ResumeButton", "wait 0.5");
+				Assert.DoesNotContain("Popup_Pause", screen);
+				Assert.True((float)enemy.transform.position.x < x);
+
+				game.Set("GameData.earnedMoney", 40);
+				game.Set("GameData.maxCombo", 2);
+				screen = game.Screen("tap PauseButton", "wait 0.5", "tap Back2TitleButton");
+				Assert.Contains("CommonText: Back to Title?", screen);
+				screen = game.Screen("tap CancelButton");
+				Assert.DoesNotContain("Popup_Common", screen);
+				Assert.Contains("Popup_Pause", screen);
+
+				Assert.Contains("sound: TitleBGM", game.Do("tap Back2TitleButton", "tap OKButton"));
+				Assert.Equal(40, game.Pref("Score_0"));
+				Assert.Equal(2, game.Pref("Combo_0"));
+				screen = game.Screen("wait 1.5");
+				Assert.Contains("Menu_Title", screen);
+				Assert.DoesNotContain("run:", screen);
+				Assert.Null(game.Find("Samurai(Clone)"));
+				Assert.Equal(0, (int)game.Find("EnemyContainer").transform.childCount);
+				Assert.Equal(0, (int)game.Find("Background").transform.childCount);
+			}
+		}
+
+		[Fact]
+		public void BeingHitEndsTheComboAndDeathLeadsThroughGameOverToTheScores()
+		{
+			using (GameRun game = new GameRun())
+			{
+				StartRun(game);
+				KillFirstEnemy(game);
+				int gold = game.Instance("GameData").getMoney() - 500;
+				int damage = (int)game.Get("GameData.cumulativeDmg");
+				while ((int)game.Get("GameData.cumulativeDmg") == damage)
+				{
+					game.Do("wait 0.1");
+				}
+				string screen = game.Do("screen");
+				Assert.Matches("HpText: 0[012]", screen);
+				Assert.DoesNotContain("ComboValue", screen);
+				Assert.Equal(0, (int)game.Get("GameData.comboNum"));
+
+				while (game.Find("Samurai(Clone)") != null)
+				{
+					game.Do("wait 0.1");
+				}
+				Assert.DoesNotContain("Menu_Ending", game.Screen("wait 1.5"));
+				screen = game.Screen("wait 1");
+				Assert.Contains("Menu_Ending\n  (DeadEndImage)\n  DeadEndMessage", screen);
+
+				screen = game.Screen("tap Button", "wait 2");
+				Assert.Contains("Title: Game Over!\n  Killed: 1\n  Bounty: " + gold + "\n  Bonus: 0\n  Gold: " + gold, screen);
+				Assert.Contains("ButtonText: Back to Title", screen);
+				screen = game.Screen("tap Button", "wait 0.5", "tap ScoreButton", "wait 0.5");
+				Assert.Contains("Rank: 01 | Score: " + gold + " | Combo: 1", screen);
+			}
+		}
+	}
+}
