@@ -297,16 +297,17 @@ namespace Player
 			GameObject knight = Prefab("Knight");
 			KnightWrapper knightWrapper = Character<KnightWrapper>(knight, LAYER_ENEMY, LAYER_ENEMY_WEAPON, -60f,
 				new[] { "idle", "attack", "attack2", "attack3", "back2pos", "dead" }, new[] { 1f, 1.2f, 1.5f, 1f, 0.5f, 1f });
-			Trigger(knightWrapper.characterAnimation, "attack", "weapon", 10);
-			Trigger(knightWrapper.characterAnimation, "attack", "Body", 20);
-			Trigger(knightWrapper.characterAnimation, "attack2", "weapon", 15);
+			// The sword comes down as the one second move ends; the way back starts after it.
+			Trigger(knightWrapper.characterAnimation, "attack", "weapon", 24);
+			Trigger(knightWrapper.characterAnimation, "attack", "Body", 30);
+			Trigger(knightWrapper.characterAnimation, "attack2", "weapon", 27);
 			Trigger(knightWrapper.characterAnimation, "attack2", "Body", 35);
 			Trigger(knightWrapper.characterAnimation, "dead", "head", 20);
 			Stats(knightWrapper, 15, 0f, 1, 300);
 			// Both attacks end where the way back, KnightPath01 reversed, begins.
 			knightWrapper.pathsPrefabs = new[] {
-				Path("KnightPath01", 137f, -181.5f, 0f, -150f, -160f, -181.5f),
-				Path("KnightPath02", 137f, -181.5f, 0f, 60f, -160f, -181.5f) };
+				Path("KnightPath01", 137f, -181.5f, 0f, -150f, -190f, -181.5f),
+				Path("KnightPath02", 137f, -181.5f, 0f, 60f, -190f, -181.5f) };
 
 			GameObject queen = Prefab("Queen");
 			QueenWrapper queenWrapper = Character<QueenWrapper>(queen, LAYER_ENEMY, LAYER_ENEMY_WEAPON, -60f,

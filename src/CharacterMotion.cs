@@ -26,11 +26,22 @@ public class CharacterMotion : MonoBehaviour {
 	}
 
 	private void Update () {
-		if (!isKeyEnabled || GameData.isPause || Input.touchCount == 0) {
+		if (Input.touchCount == 0) {
+			return;
+		}
+		Touch touch = Input.GetTouch(0);
+
+		// Lifting the finger ends a defence even when the controls went off meanwhile.
+		if (touch.phase == TouchPhase.Ended && isDefending) {
+			isDefending = false;
+			isTracking = false;
+			samurai.characterAnimation.CrossFade("idle");
+			return;
+		}
+		if (!isKeyEnabled || GameData.isPause) {
 			return;
 		}
 
-		Touch touch = Input.GetTouch(0);
 		switch (touch.phase) {
 		case TouchPhase.Began:
 			isTracking = samurai.characterAnimation.IsPlaying("idle") && !isOnButton(touch.position);
@@ -51,11 +62,7 @@ public class CharacterMotion : MonoBehaviour {
 				break;
 			}
 			isTracking = false;
-			if (isDefending) {
-				isDefending = false;
-				samurai.characterAnimation.CrossFade("idle");
-			}
-			else if (touch.position.y - beginPosition.y >= Screen.height * flickDistance) {
+			if (touch.position.y - beginPosition.y >= Screen.height * flickDistance) {
 				samurai.activateSkill();
 			}
 			else {

@@ -127,6 +127,45 @@ namespace Tests
 			return Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { name });
 		}
 
+		public dynamic[] Enemies()
+		{
+			return Instance("EnemyContainerController").getEnemies();
+		}
+
+		public dynamic GameUI()
+		{
+			return Type("GUIManager").GetMethod("GetGameUI").Invoke(null, null);
+		}
+
+		/// <summary>
+		/// Title, StartButton, then the help popup's StartButton.
+		/// </summary>
+		public void StartRun()
+		{
+			Do("tap StartButton", "wait 0.5", "tap StartButton", "wait 0.3");
+		}
+
+		/// <summary>
+		/// Waits until the first enemy is within the sword's reach and swings until it dies.
+		/// </summary>
+		public dynamic KillFirstEnemy()
+		{
+			while (Enemies().Length == 0)
+			{
+				Do("wait 0.1");
+			}
+			dynamic enemy = Enemies()[0];
+			while ((float)enemy.transform.position.x > -170f)
+			{
+				Do("wait 0.05");
+			}
+			for (int i = 0; i < 10 && (int)Get("GameData.totalkill") == 0; i++)
+			{
+				Do("touch 0.5 0.3", "wait 0.45");
+			}
+			return enemy;
+		}
+
 		public int Pref(string key)
 		{
 			foreach (string line in Do("prefs").Split('\n'))

@@ -5,45 +5,6 @@ namespace Tests
 {
 	public class RunTests
 	{
-		static dynamic[] Enemies(GameRun game)
-		{
-			return game.Instance("EnemyContainerController").getEnemies();
-		}
-
-		static dynamic GameUI(GameRun game)
-		{
-			return game.Type("GUIManager").GetMethod("GetGameUI").Invoke(null, null);
-		}
-
-		/// <summary>
-		/// Title, StartButton, then the help popup's StartButton.
-		/// </summary>
-		static void StartRun(GameRun game)
-		{
-			game.Do("tap StartButton", "wait 0.5", "tap StartButton", "wait 0.3");
-		}
-
-		/// <summary>
-		/// Waits until the first enemy is within the sword's reach and swings until it dies.
-		/// </summary>
-		static dynamic KillFirstEnemy(GameRun game)
-		{
-			while (Enemies(game).Length == 0)
-			{
-				game.Do("wait 0.1");
-			}
-			dynamic enemy = Enemies(game)[0];
-			while ((float)enemy.transform.position.x > -170f)
-			{
-				game.Do("wait 0.05");
-			}
-			for (int i = 0; i < 10 && (int)game.Get("GameData.totalkill") == 0; i++)
-			{
-				game.Do("touch 0.5 0.3", "wait 0.45");
-			}
-			return enemy;
-		}
-
 		[Fact]
 		public void StartLoadsStageOneTheHeroAndTheGameUIAndTheHelpPopupHoldsTheGame()
 		{
@@ -60,7 +21,7 @@ namespace Tests
 				game.Do("wait 0.3");
 				Assert.True((bool)game.Get("GameData.isPause"));
 				game.Do("wait 5");
-				Assert.Empty(Enemies(game));
+				Assert.Empty(game.Enemies());
 
 				game.Do("tap StartButton");
 				Assert.False((bool)game.Get("GameData.isPause"));
@@ -75,19 +36,19 @@ namespace Tests
 		{
 			using (GameRun game = new GameRun())
 			{
-				StartRun(game);
-				while (Enemies(game).Length == 0)
+				game.StartRun();
+				while (game.Enemies().Length == 0)
 				{
 					game.Do("wait 0.1");
 				}
-				dynamic enemy = Enemies(game)[0];
+				dynamic enemy = game.Enemies()[0];
 				float x = enemy.transform.position.x;
 				Assert.True(x > 480f);
 				game.Do("wait 1");
 				Assert.True((float)enemy.transform.position.x < x);
 
 				int bounty = enemy.characterStatus.money;
-				KillFirstEnemy(game);
+				game.KillFirstEnemy();
 				Assert.Equal(1, (int)game.Get("GameData.totalkill"));
 				Assert.Equal(1, game.Pref("kills"));
 				Assert.Equal(500 + bounty, game.Pref("money"));
@@ -95,7 +56,7 @@ namespace Tests
 				string screen = game.Do("screen");
 				Assert.Contains("MoneyText: " + bounty, screen);
 				Assert.Contains("ComboValue: 1", screen);
-				Assert.True((float)GameUI(game).stageProgressClip.width > 0f);
+				Assert.True((float)game.GameUI().stageProgressClip.width > 0f);
 
 				// Defending, the hero lets the others walk past.
 				game.Do("hold 0.5 0.5 20");
@@ -108,13 +69,13 @@ namespace Tests
 		{
 			using (GameRun game = new GameRun())
 			{
-				StartRun(game);
+				game.StartRun();
 				game.Set("GameData.spGauge", 4f);
 				game.Do("drag 0.5 0.3 0.5 0.6");
 				Assert.Null(game.Find("MgicRuneEffect(Clone)"));
 				Assert.Equal(4f, (float)game.Get("GameData.spGauge"));
 
-				while (Enemies(game).Length == 0 || (float)Enemies(game)[0].transform.position.x > 0f)
+				while (game.Enemies().Length == 0 || (float)game.Enemies()[0].transform.position.x > 0f)
 				{
 					game.Do("wait 0.1");
 				}
@@ -133,7 +94,7 @@ namespace Tests
 		{
 			using (GameRun game = new GameRun())
 			{
-				StartRun(game);
+				game.StartRun();
 				Assert.Contains("sound: Change1", game.Do("tap ChangeButton"));
 				string screen = game.Do("screen");
 				Assert.Contains("sword watersword_s level 1, attack 2", screen);
@@ -157,16 +118,16 @@ namespace Tests
 		{
 			using (GameRun game = new GameRun())
 			{
-				StartRun(game);
+				game.StartRun();
 				game.Do("wait 4");
-				dynamic enemy = Enemies(game)[0];
+				dynamic enemy = game.Enemies()[0];
 				string screen = game.Screen("tap PauseButton", "wait 0.5");
 				Assert.Contains("Popup_Pause", screen);
 				float x = enemy.transform.position.x;
-				float progress = GameUI(game).stageProgressClip.width;
+				float progress = game.GameUI().stageProgressClip.width;
 				game.Do("wait 2");
 				Assert.Equal(x, (float)enemy.transform.position.x);
-				Assert.Equal(progress, (float)GameUI(game).stageProgressClip.width);
+				Assert.Equal(progress, (float)game.GameUI().stageProgressClip.width);
 
 				screen = game.Screen("tap ResumeButton", "wait 0.5");
 				Assert.DoesNotContain("Popup_Pause", screen);
@@ -197,8 +158,8 @@ namespace Tests
 		{
 			using (GameRun game = new GameRun())
 			{
-				StartRun(game);
-				KillFirstEnemy(game);
+				game.StartRun();
+				game.KillFirstEnemy();
 				int gold = game.Instance("GameData").getMoney() - 500;
 				int damage = (int)game.Get("GameData.cumulativeDmg");
 				while ((int)game.Get("GameData.cumulativeDmg") == damage)
