@@ -170,5 +170,61 @@ namespace Tests
 				Assert.NotEqual(x, (float)queen.transform.position.x);
 			}
 		}
+
+		[Fact]
+		public void TheLastStageEndsTrueWithNoEnemyMissedAndNormalOtherwise()
+		{
+			foreach (bool noneMissed in new[] { true, false })
+			{
+				using (GameRun game = new GameRun(1, Upgraded()))
+				{
+					game.StartRun();
+					ClearStage(game);
+					game.Set("GameData.currentStageId", 19);
+					game.Do("tap Button", "wait 0.5");
+					TapThroughDialogue(game);
+					for (int i = 0; i < 120 && game.Find("Queen(Clone)") == null; i++)
+					{
+						game.Do("hold 0.5 0.5 3");
+					}
+					game.Do("wait 1.5");
+					TapThroughDialogue(game);
+					Assert.True((int)game.Get("GameData.missedCount") > 0);
+					if (noneMissed)
+					{
+						game.Set("GameData.missedCount", 0);
+					}
+					game.Find("Queen(Clone)").GetComponent(game.Type("QueenWrapper")).dead();
+					for (int i = 0; i < 60 && !game.Do("screen").Contains("Popup_Message"); i++)
+					{
+						game.Do("hold 0.5 0.5 1");
+					}
+					TapThroughDialogue(game);
+
+					string screen = game.Screen("wait 1");
+					Assert.Contains(noneMissed ? "(TrueEndImage)" : "(NormalEndImage)", screen);
+					Assert.DoesNotContain("Menu_GameOverAndClear", game.Screen("tap Button", "wait 1"));
+					screen = game.Screen("wait 50", "tap Button", "wait 2");
+					Assert.Contains("Title: Game Over!", screen);
+					int gold = (int)game.Get("GameData.earnedMoney");
+					Assert.Contains("Gold: " + gold, screen);
+					game.Do("tap Button", "wait 0.5");
+					Assert.Equal(gold, game.Pref("Score_0"));
+				}
+			}
+		}
+
+		[Fact]
+		public void TheResultScreenSharesTheRunsScoreAndCombo()
+		{
+			using (GameRun game = new GameRun())
+			{
+				game.StartRun();
+				ClearStage(game);
+				string shared = game.Do("tap TwitterButton");
+				Assert.StartsWith("open url: http://twitter.com/intent/tweet?text=", shared);
+				Assert.Contains("Score%3A100%2C+Combo%3A0", shared);
+			}
+		}
 	}
 }
