@@ -166,6 +166,24 @@ namespace Tests
 			return enemy;
 		}
 
+		/// <summary>
+		/// How many active components of the type the scene has.
+		/// </summary>
+		public int Count(string typeName)
+		{
+			MethodInfo findAll = Type("UnityEngine.Engine").GetMethod("FindAll").MakeGenericMethod(Type(typeName));
+			return ((System.Collections.ICollection)findAll.Invoke(null, null)).Count;
+		}
+
+		/// <summary>
+		/// A copy of the prefab at a Resources path, as the scripts make one.
+		/// </summary>
+		public dynamic Spawn(string path)
+		{
+			object prefab = Type("UnityEngine.Resources").GetMethod("Load", new[] { typeof(string) }).Invoke(null, new object[] { path });
+			return Type("UnityEngine.Object").GetMethod("Instantiate", new[] { Type("UnityEngine.Object") }).Invoke(null, new[] { prefab });
+		}
+
 		public int Pref(string key)
 		{
 			foreach (string line in Do("prefs").Split('\n'))

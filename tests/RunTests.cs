@@ -70,10 +70,10 @@ namespace Tests
 			using (GameRun game = new GameRun())
 			{
 				game.StartRun();
-				game.Set("GameData.spGauge", 4f);
+				game.Set("GameData.spGauge", 4.9f);
 				game.Do("drag 0.5 0.3 0.5 0.6");
 				Assert.Null(game.Find("MgicRuneEffect(Clone)"));
-				Assert.Equal(4f, (float)game.Get("GameData.spGauge"));
+				Assert.Equal(4.9f, (float)game.Get("GameData.spGauge"));
 
 				while (game.Enemies().Length == 0 || (float)game.Enemies()[0].transform.position.x > 0f)
 				{
