@@ -48,17 +48,25 @@ namespace Tests
 				game.Do("wait 0.5");
 				Assert.NotEqual(turned, (float)sky.localRotation.y);
 
+				while (game.Enemies().Length == 0)
+				{
+					game.Do("wait 0.1");
+				}
+				dynamic walker = game.Enemies()[0];
 				game.Set("GameData.spGauge", 5f);
 				game.Do("drag 0.5 0.3 0.5 0.6", "wait 0.1");
+				float x = walker.transform.position.x;
 				Assert.NotNull(game.Find("Lightening(Clone)"));
 				Assert.NotNull(game.Find("MgicRuneEffect(Clone)"));
 				Assert.True((bool)game.Instance("EnemyContainerController").isPauseAllEnemies);
-				// The strike would last 1 s, but not while the enemies are paralysed (2 s).
+				// The strike would last 1 s, but not while the enemies are paralysed (2 s), shaking where they stand.
 				game.Do("wait 1.5");
+				Assert.InRange((float)walker.transform.position.x, x - 5f, x + 5f);
 				Assert.NotNull(game.Find("Lightening(Clone)"));
 				Assert.Null(game.Find("MgicRuneEffect(Clone)"));
 				game.Do("wait 1.5");
 				Assert.False((bool)game.Instance("EnemyContainerController").isPauseAllEnemies);
+				Assert.True((float)walker.transform.position.x < x - 5f);
 				Assert.Null(game.Find("Lightening(Clone)"));
 
 				// The sky stands still while the game is paused.

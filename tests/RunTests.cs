@@ -34,7 +34,10 @@ namespace Tests
 		[Fact]
 		public void EnemiesComeFromTheRightAndKillsPayWhileThoseThatGetPastAreMissed()
 		{
-			using (GameRun game = new GameRun())
+			string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
+			// Water and lightning at level 5 give the hero 11 HP to last the fight.
+			System.IO.File.WriteAllText(prefs, "{\"WeaponLvl_1\": 5, \"WeaponLvl_2\": 5}");
+			using (GameRun game = new GameRun(1, prefs))
 			{
 				game.StartRun();
 				while (game.Enemies().Length == 0)
@@ -58,9 +61,12 @@ namespace Tests
 				Assert.Contains("ComboValue: 1", screen);
 				Assert.True((float)game.GameUI().stageProgressClip.width > 0f);
 
-				// Defending, the hero lets the others walk past.
-				game.Do("hold 0.5 0.5 20");
+				// Defending, the hero takes no blow and lets the others walk past.
+				dynamic status = game.Find("Samurai(Clone)").GetComponent(game.Type("CharacterStatus"));
+				int hp = status.hp;
+				game.Do("hold 0.5 0.5 15");
 				Assert.True((int)game.Get("GameData.missedCount") > 0);
+				Assert.Equal(hp, (int)status.hp);
 			}
 		}
 
@@ -86,6 +92,24 @@ namespace Tests
 				Assert.Equal(0f, (float)game.Get("GameData.spGauge"));
 				game.Do("wait 2");
 				Assert.Equal(1, (int)game.Get("GameData.totalkill"));
+			}
+		}
+
+		[Fact]
+		public void HealingSkillsHealUpToTheMaximumHP()
+		{
+			string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
+			// The water sword's fourth level heals 3; owned levels 1 + 4 + 1 make 6 HP.
+			System.IO.File.WriteAllText(prefs, "{\"EquippedWeapon\": 1, \"WeaponLvl_1\": 4, \"WeaponLvl_2\": 1}");
+			using (GameRun game = new GameRun(1, prefs))
+			{
+				game.StartRun();
+				dynamic status = game.Find("Samurai(Clone)").GetComponent(game.Type("CharacterStatus"));
+				status.hp = game.Instance("WeaponDataController").damaageInGameWeaponHp(2);
+				game.Set("GameData.spGauge", 5f);
+				game.Do("drag 0.5 0.3 0.5 0.6", "wait 0.1");
+				Assert.Equal(6, (int)status.hp);
+				Assert.Contains("HpText: 06", game.Do("screen"));
 			}
 		}
 

@@ -88,9 +88,27 @@ namespace Tests
 				game.Set("GameData.currentStageId", 4);
 				game.Do("tap Button", "wait 0.5");
 				TapThroughDialogue(game);
+				// This stage's one attributed enemy has an element, half its walking speed and a larger size.
+				dynamic attributed = null;
 				for (int i = 0; i < 30 && !game.Do("screen").Contains("enemy Knight"); i++)
 				{
 					game.Do("hold 0.5 0.5 2");
+					foreach (dynamic enemy in game.Enemies())
+					{
+						if ((int)enemy.characterStatus.attr > 0)
+						{
+							attributed = enemy;
+						}
+					}
+				}
+				Assert.InRange((int)attributed.characterStatus.attr, 1, 3);
+				Assert.Equal(1.2f, (float)attributed.transform.localScale.x);
+				foreach (dynamic prefab in game.Instance("StageDataController").enemyPrefabArray)
+				{
+					if (attributed.name == prefab.name + "(Clone)")
+					{
+						Assert.Equal((float)prefab.GetComponent(game.Type("CharacterStatus")).speed / 2f, (float)attributed.characterStatus.speed);
+					}
 				}
 				game.Do("wait 1.5");
 				Assert.Contains("MessageText: Halt! I am the Queen's Knight.", game.Do("screen"));
