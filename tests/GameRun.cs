@@ -35,9 +35,19 @@ namespace Tests
 
 		public GameRun(int seed = 1, string prefsFile = null)
 		{
-			PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
+			PrefsFile = prefsFile ?? Saved("{}");
 			Type sessionType = context.LoadFromAssemblyName(new AssemblyName("player")).GetType("Player.Session");
 			Started = Capture(() => session = Activator.CreateInstance(sessionType, PrefsFile, (int?)seed));
+		}
+
+		/// <summary>
+		/// A new save file holding the JSON, for a run that starts from it.
+		/// </summary>
+		public static string Saved(string json)
+		{
+			string file = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
+			File.WriteAllText(file, json);
+			return file;
 		}
 
 		static string Capture(Action action)

@@ -37,10 +37,8 @@ namespace Tests
 		[Fact]
 		public void SkillEffectsRuneAndBloodGoAwayAsTheirScriptsSay()
 		{
-			string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
 			// The lightning sword: its first skill strikes and paralyses.
-			File.WriteAllText(prefs, "{\"EquippedWeapon\": 2}");
-			using (GameRun game = new GameRun(1, prefs))
+			using (GameRun game = new GameRun(1, GameRun.Saved("{\"EquippedWeapon\": 2}")))
 			{
 				game.StartRun();
 				dynamic sky = game.Find("BG Camera").transform;

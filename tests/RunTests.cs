@@ -34,10 +34,8 @@ namespace Tests
 		[Fact]
 		public void EnemiesComeFromTheRightAndKillsPayWhileThoseThatGetPastAreMissed()
 		{
-			string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
 			// Water and lightning at level 5 give the hero 11 HP to last the fight.
-			System.IO.File.WriteAllText(prefs, "{\"WeaponLvl_1\": 5, \"WeaponLvl_2\": 5}");
-			using (GameRun game = new GameRun(1, prefs))
+			using (GameRun game = new GameRun(1, GameRun.Saved("{\"WeaponLvl_1\": 5, \"WeaponLvl_2\": 5}")))
 			{
 				game.StartRun();
 				while (game.Enemies().Length == 0)
@@ -98,10 +96,8 @@ namespace Tests
 		[Fact]
 		public void HealingSkillsHealUpToTheMaximumHP()
 		{
-			string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
 			// The water sword's fourth level heals 3; owned levels 1 + 4 + 1 make 6 HP.
-			System.IO.File.WriteAllText(prefs, "{\"EquippedWeapon\": 1, \"WeaponLvl_1\": 4, \"WeaponLvl_2\": 1}");
-			using (GameRun game = new GameRun(1, prefs))
+			using (GameRun game = new GameRun(1, GameRun.Saved("{\"EquippedWeapon\": 1, \"WeaponLvl_1\": 4, \"WeaponLvl_2\": 1}")))
 			{
 				game.StartRun();
 				dynamic status = game.Find("Samurai(Clone)").GetComponent(game.Type("CharacterStatus"));

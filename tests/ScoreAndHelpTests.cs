@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 namespace Tests
@@ -8,9 +7,7 @@ namespace Tests
 		[Fact]
 		public void ScoresListTheSavedRunsBestFirstAndShareOne()
 		{
-			string prefs = Path.Combine(Path.GetTempPath(), "game-test-scores-" + System.Guid.NewGuid() + ".json");
-			File.WriteAllText(prefs, "{\"Score_0\": 120, \"Combo_0\": 3, \"Score_1\": 480, \"Combo_1\": 9, \"Score_2\": 60, \"Combo_2\": 1}");
-			using (GameRun game = new GameRun(1, prefs))
+			using (GameRun game = new GameRun(1, GameRun.Saved("{\"Score_0\": 120, \"Combo_0\": 3, \"Score_1\": 480, \"Combo_1\": 9, \"Score_2\": 60, \"Combo_2\": 1}")))
 			{
 				string screen = game.Screen("tap ScoreButton", "wait 0.5");
 				Assert.DoesNotContain("Menu_Title", screen);

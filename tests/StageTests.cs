@@ -29,9 +29,19 @@ namespace Tests
 		/// </summary>
 		static string Upgraded()
 		{
-			string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid() + ".json");
-			System.IO.File.WriteAllText(prefs, "{\"WeaponLvl_0\": 20, \"WeaponLvl_1\": 20, \"WeaponLvl_2\": 20}");
-			return prefs;
+			return GameRun.Saved("{\"WeaponLvl_0\": 20, \"WeaponLvl_1\": 20, \"WeaponLvl_2\": 20}");
+		}
+
+		/// <summary>
+		/// Clears stage 1, then makes "Next Stage" lead to the stage and reads its opening dialogue.
+		/// </summary>
+		static void ReachStage(GameRun game, int stage)
+		{
+			game.StartRun();
+			ClearStage(game);
+			game.Set("GameData.currentStageId", stage - 1);
+			game.Do("tap Button", "wait 0.5");
+			TapThroughDialogue(game);
 		}
 
 		[Fact]
@@ -83,11 +93,7 @@ namespace Tests
 		{
 			using (GameRun game = new GameRun(2, Upgraded()))
 			{
-				game.StartRun();
-				ClearStage(game);
-				game.Set("GameData.currentStageId", 4);
-				game.Do("tap Button", "wait 0.5");
-				TapThroughDialogue(game);
+				ReachStage(game, 5);
 				// This stage's one attributed enemy has an element, half its walking speed and a larger size.
 				dynamic attributed = null;
 				for (int i = 0; i < 30 && !game.Do("screen").Contains("enemy Knight"); i++)
@@ -150,11 +156,7 @@ namespace Tests
 		{
 			using (GameRun game = new GameRun(1, Upgraded()))
 			{
-				game.StartRun();
-				ClearStage(game);
-				game.Set("GameData.currentStageId", 19);
-				game.Do("tap Button", "wait 0.5");
-				TapThroughDialogue(game);
+				ReachStage(game, 20);
 				for (int i = 0; i < 120 && (int)game.Instance("StageDataController").fightBossState == 0; i++)
 				{
 					game.Do("hold 0.5 0.5 3");
@@ -196,11 +198,7 @@ namespace Tests
 			{
 				using (GameRun game = new GameRun(1, Upgraded()))
 				{
-					game.StartRun();
-					ClearStage(game);
-					game.Set("GameData.currentStageId", 19);
-					game.Do("tap Button", "wait 0.5");
-					TapThroughDialogue(game);
+					ReachStage(game, 20);
 					for (int i = 0; i < 120 && game.Find("Queen(Clone)") == null; i++)
 					{
 						game.Do("hold 0.5 0.5 3");

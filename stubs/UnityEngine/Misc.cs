@@ -22,11 +22,6 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return FRAME * timeScale; } }
 
-		/// <summary>
-		/// Game time: it stands still while the time scale is 0.
-		/// </summary>
-		public static float time { get { return (float)now; } }
-
 		internal static void Advance()
 		{
 			frameCount++;
@@ -182,11 +177,6 @@ namespace UnityEngine
 			Console.Error.WriteLine(message);
 		}
 
-		public static void LogWarning(object message)
-		{
-			Console.Error.WriteLine("warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("error: " + message);
@@ -228,10 +218,6 @@ namespace UnityEngine
 			playing = false;
 		}
 
-		public void Stop()
-		{
-			playing = false;
-		}
 	}
 
 	public class ParticleSystem : Component
@@ -264,7 +250,6 @@ namespace UnityEngine
 		public List<AnimationState> states = new List<AnimationState>();
 		public string clip;
 		public bool playAutomatically = true;
-		[NonSerialized] public string playing;
 
 		public AnimationState this[string name]
 		{
@@ -286,14 +271,12 @@ namespace UnityEngine
 			return Play(clip);
 		}
 
+		/// <summary>
+		/// Nothing is drawn: the clip only has to be there.
+		/// </summary>
 		public bool Play(string name)
 		{
-			if (this[name] == null)
-			{
-				return false;
-			}
-			playing = name;
-			return true;
+			return this[name] != null;
 		}
 	}
 

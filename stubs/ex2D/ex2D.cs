@@ -54,7 +54,6 @@ public class exSprite : exPlane
 public class exClipping : exPlane
 {
 	public float width;
-	public float height;
 }
 
 public class exSpriteAnimation : MonoBehaviour
