@@ -198,9 +198,8 @@ namespace Player
 				text.AppendLine(string.Format("run: stage {0}, hp {1}, money {2}, combo {3}, sp {4}/{5}, kills {6}, missed {7}",
 					GameData.currentStageId, hero.characterStatus.hp, GameData.earnedMoney, GameData.comboNum,
 					GameData.spGauge, hero.getSkillData().activationCost, GameData.totalkill, GameData.missedCount));
-				string sword;
 				SmoothMoves.TextureSearchReplace texture;
-				sword = hero.characterAnimation.replacedTextures.TryGetValue("weapon", out texture) ? texture.replaceTexture : "katana";
+				string sword = hero.characterAnimation.replacedTextures.TryGetValue("weapon", out texture) ? texture.replaceTexture : "katana";
 				text.AppendLine(string.Format("  hero {0} at {1}, sword {2} level {3}, attack {4}{5}", Clip(hero.characterAnimation),
 					Position(hero.transform), sword, hero.getWeaponData().level, hero.characterStatus.attack, GameData.isPause ? ", paused" : string.Empty));
 				foreach (CharacterWrapperAbstract enemy in EnemyContainerController.GetInstance().getEnemies())
