@@ -399,7 +399,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Every active camera, for Camera.main and the player.
+		/// Every component of the type on an active object, in the order the objects were made.
 		/// </summary>
 		public static List<T> FindAll<T>() where T : Component
 		{
