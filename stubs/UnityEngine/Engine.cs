@@ -474,7 +474,8 @@ namespace UnityEngine
 				}
 			}
 			loading = wasLoading;
-			Refresh(Subtree(clone), new bool[Subtree(clone).Count]);
+			List<GameObject> tree = Subtree(clone);
+			Refresh(tree, new bool[tree.Count]);
 			return original is GameObject ? clone : (Object)map[original];
 		}
 
