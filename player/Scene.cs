@@ -17,6 +17,9 @@ namespace Player
 		public const int LAYER_ENEMY = 13;
 		public const int LAYER_ENEMY_WEAPON = 14;
 		public const int LAYER_SKILL = 15;
+		// The game UI's own: its controller, and the hero's controls, see none of the menus' and
+		// popups' buttons over it.
+		public const int LAYER_GAME_UI = 16;
 
 		static readonly string[] SWORD_SPRITES = { "firesword_s", "firesword_m", "firesword_l", "katana", "lightening_m", "lightening_l", "watersword_s", "watersword_m", "watersword_l" };
 
@@ -477,13 +480,13 @@ namespace Player
 		//---------------------------------------------------------------------
 		// GUI
 
-		static T Menu<T>(string name, Transform parent, GameManager.Mode mode) where T : EX2D_GUIController
+		static T Menu<T>(string name, Transform parent, GameManager.Mode mode, int layer = LAYER_GUI) where T : EX2D_GUIController
 		{
 			GameObject go = Make(name, parent, 0f, 0f, 0f);
-			go.layer = LAYER_GUI;
+			go.layer = layer;
 			T menu = go.AddComponent<T>();
 			menu.GUICamera = guiCamera;
-			menu.GUILayerMask = 1 << LAYER_GUI;
+			menu.GUILayerMask = 1 << layer;
 			menu.enabledMode = mode;
 			return menu;
 		}
@@ -598,7 +601,7 @@ namespace Player
 			message.messageText = Label(message.transform, "MessageText", 0f, 100f);
 			Button(message.transform, "NextButton", 0f, -200f, message.gameObject, 800f, 200f).MethodToInvoke = "OnMsgButtonPressed";
 
-			GameMainUiController gameUI = Menu<GameMainUiController>("GameMain", back, GAME);
+			GameMainUiController gameUI = Menu<GameMainUiController>("GameMain", back, GAME, LAYER_GAME_UI);
 			gameUI.moneyText = Label(gameUI.transform, "MoneyText", 380f, 280f, "0");
 			gameUI.hpText = Label(gameUI.transform, "HpText", -380f, 280f);
 			gameUI.comboText = Label(gameUI.transform, "ComboText", 300f, 150f, "Combo");
@@ -608,8 +611,8 @@ namespace Player
 			gameUI.comboValue = Label(gameUI.comboText.transform, "ComboValue", 0f, -40f);
 			gameUI.stageProgressClip = Make("StageProgress", gameUI.transform, 0f, 280f, 0f).AddComponent<exClipping>();
 			gameUI.spSkillProgressClip = Make("SpGauge", gameUI.transform, 0f, -280f, 0f).AddComponent<exClipping>();
-			Button(gameUI.transform, "PauseButton", 430f, 220f, gameUI.gameObject, 80f);
-			Button(gameUI.transform, "ChangeButton", -400f, -260f, gameUI.gameObject, 120f);
+			Button(gameUI.transform, "PauseButton", 430f, 220f, gameUI.gameObject, 80f).gameObject.layer = LAYER_GAME_UI;
+			Button(gameUI.transform, "ChangeButton", -400f, -260f, gameUI.gameObject, 120f).gameObject.layer = LAYER_GAME_UI;
 
 			manager.MenuList = new[] { title.gameObject, shop.gameObject, buyWeapon.gameObject, score.gameObject, help.gameObject, control.gameObject, result.gameObject, ending.gameObject };
 			manager.PopupList = new[] { helpPopup.gameObject, pause.gameObject, common.gameObject, message.gameObject };

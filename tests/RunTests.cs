@@ -11,6 +11,7 @@ namespace Tests
 			using (GameRun game = new GameRun())
 			{
 				Assert.Matches("sound: StgBGM[123]", game.Do("tap StartButton"));
+				Assert.Contains("run: stage 1", game.Do("screen"));
 				string screen = game.Screen("wait 0.1");
 				Assert.Contains("Popup_Help", screen);
 				Assert.Contains("GameMain\n  MoneyText: 0\n  HpText: 03\n  [PauseButton]\n  [ChangeButton]", screen);

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Tests
@@ -240,6 +241,13 @@ namespace Tests
 				string shared = game.Do("tap TwitterButton");
 				Assert.StartsWith("open url: http://twitter.com/intent/tweet?text=", shared);
 				Assert.Contains("Score%3A100%2C+Combo%3A0", shared);
+			}
+			// After a dead end the game UI's controller is on again under the result screen.
+			using (GameRun game = new GameRun())
+			{
+				game.StartRun();
+				game.Do("wait 40", "tap Button", "wait 2");
+				Assert.Single(game.Do("tap TwitterButton").Split("open url:", StringSplitOptions.RemoveEmptyEntries));
 			}
 		}
 	}
