@@ -172,7 +172,11 @@ namespace Player
 		static EX2D_Button Button(Transform parent, string name, float x, float y, GameObject callBack, float width = 160f, float height = 60f)
 		{
 			GameObject go = Make(name, parent, x, y, 0f);
-			go.layer = LAYER_GUI;
+			// A button takes its panel's layer; one on a row prefab, outside any panel, the menus'.
+			if (go.layer == 0)
+			{
+				go.layer = LAYER_GUI;
+			}
 			go.AddComponent<BoxCollider>().size = new Vector3(width, height, 1f);
 			EX2D_Button button = go.AddComponent<EX2D_Button>();
 			button.CallBackClass = callBack;
@@ -611,8 +615,8 @@ namespace Player
 			gameUI.comboValue = Label(gameUI.comboText.transform, "ComboValue", 0f, -40f);
 			gameUI.stageProgressClip = Make("StageProgress", gameUI.transform, 0f, 280f, 0f).AddComponent<exClipping>();
 			gameUI.spSkillProgressClip = Make("SpGauge", gameUI.transform, 0f, -280f, 0f).AddComponent<exClipping>();
-			Button(gameUI.transform, "PauseButton", 430f, 220f, gameUI.gameObject, 80f).gameObject.layer = LAYER_GAME_UI;
-			Button(gameUI.transform, "ChangeButton", -400f, -260f, gameUI.gameObject, 120f).gameObject.layer = LAYER_GAME_UI;
+			Button(gameUI.transform, "PauseButton", 430f, 220f, gameUI.gameObject, 80f);
+			Button(gameUI.transform, "ChangeButton", -400f, -260f, gameUI.gameObject, 120f);
 
 			manager.MenuList = new[] { title.gameObject, shop.gameObject, buyWeapon.gameObject, score.gameObject, help.gameObject, control.gameObject, result.gameObject, ending.gameObject };
 			manager.PopupList = new[] { helpPopup.gameObject, pause.gameObject, common.gameObject, message.gameObject };

@@ -196,14 +196,14 @@ namespace Player
 			{
 				SamuraiWrapper hero = GameData.samuraiSprite;
 				// A hero made in the last frame starts, and takes up its sword, in the next one.
-				bool armed = hero.getWeaponData() != null;
+				WeaponData weapon = hero.getWeaponData();
 				text.AppendLine(string.Format("run: stage {0}, hp {1}, money {2}, combo {3}, sp {4}/{5}, kills {6}, missed {7}",
 					GameData.currentStageId, hero.characterStatus.hp, GameData.earnedMoney, GameData.comboNum,
-					GameData.spGauge, armed ? hero.getSkillData().activationCost.ToString() : "-", GameData.totalkill, GameData.missedCount));
+					GameData.spGauge, weapon != null ? weapon.getSkillData().activationCost.ToString() : "-", GameData.totalkill, GameData.missedCount));
 				SmoothMoves.TextureSearchReplace texture;
 				string sword = hero.characterAnimation.replacedTextures.TryGetValue("weapon", out texture) ? texture.replaceTexture : "katana";
 				text.AppendLine(string.Format("  hero {0} at {1}, sword {2} level {3}, attack {4}{5}", Clip(hero.characterAnimation),
-					Position(hero.transform), sword, armed ? hero.getWeaponData().level.ToString() : "-", hero.characterStatus.attack, GameData.isPause ? ", paused" : string.Empty));
+					Position(hero.transform), sword, weapon != null ? weapon.level.ToString() : "-", hero.characterStatus.attack, GameData.isPause ? ", paused" : string.Empty));
 				foreach (CharacterWrapperAbstract enemy in EnemyContainerController.GetInstance().getEnemies())
 				{
 					text.AppendLine(string.Format("  enemy {0} hp {1} attr {2} at {3}, {4}", enemy.name.Replace("(Clone)", string.Empty),
