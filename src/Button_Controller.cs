@@ -43,8 +43,7 @@ public class Button_Controller : MonoBehaviour {
 				touchPhase = TouchPhase.Ended;
 			}
 
-			// Moved overrides Began and Ended, and mPrevInputPosition is never updated here, so
-			// once the mouse leaves the press point every later frame reads as Moved.
+			// Moved overrides Began and Ended in the same frame when the mouse has moved.
 			if(mPrevInputPosition != Input.mousePosition){
 				touchPhase = TouchPhase.Moved;
 			}
@@ -55,6 +54,7 @@ public class Button_Controller : MonoBehaviour {
 			case TouchPhase.Began:
 				break;
 			case TouchPhase.Moved:
+				mPrevInputPosition = inputPosition;
 				break;
 			case TouchPhase.Ended:
 			{

@@ -112,14 +112,14 @@ public abstract class CharacterWrapperAbstract : MonoBehaviour, CharacterInterfa
 	}
 
 	private void hitBySword (SamuraiWrapper samurai) {
-		// Below 0 hp the enemy is already dying.
-		if (characterStatus.hp < 0) {
+		// At 0 hp or below the enemy is already dying.
+		if (characterStatus.hp <= 0) {
 			return;
 		}
 		characterStatus.hp -= (int)getElementalDmg(characterStatus.attr, samurai.getCurrentAttr(), samurai.characterStatus.attack);
 		positionDamageEffect(characterStatus.collider.ClosestPointOnBounds(samurai.weaponCollider.transform.position), 10f);
 
-		if (characterStatus.hp < 0) {
+		if (characterStatus.hp <= 0) {
 			dead();
 			incrementKill();
 			incrementMoney(characterStatus);

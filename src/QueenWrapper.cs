@@ -125,7 +125,7 @@ public class QueenWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyI
         }
         string path = "QueenAttack2_2";
         this.characterAnimation.CrossFade("back2pos");
-        this.characterAnimation.CrossFade("idle");
+        this.characterAnimation.CrossFadeQueued("idle");
         this.movePath(path, 1f, false);
     }
 

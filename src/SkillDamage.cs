@@ -28,7 +28,7 @@ public class SkillDamage : MonoBehaviour {
             damagedNum++;
             
             // Destory enemies.
-            if (enemy.hp < 0) {
+            if (enemy.hp <= 0) {
                 if (seOnDestroy) {
                     string sEName = string.Format(sEOnDestroyPrefex + "{0:d2}", UnityEngine.Random.Range(1, sEOnDestroyNum + 1));
                     SoundPool.PlaySE (sEName);

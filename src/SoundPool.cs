@@ -120,6 +120,7 @@ public class SoundPool : EL_ObjectPool<SoundPool>
         if (sCurrentBGMID == iID) {
             return sCurrentBGM;
         }
+        StopBGM();
         sCurrentBGM = Instantiate(Resources.Load("Prefabs/Sounds/" + iID), Vector3.zero, Quaternion.identity) as GameObject;
         sCurrentBGMID = iID;
         
@@ -128,7 +129,7 @@ public class SoundPool : EL_ObjectPool<SoundPool>
     
     public static GameObject PlayBGMFromResource (string iID)
     {
-        if (!EL_Singleton<GameData>.GetInstance().getUseSE()) {
+        if (!EL_Singleton<GameData>.GetInstance().getUseBGM()) {
             return null;
         }
         

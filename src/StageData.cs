@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Stage row plus per-play state: crntEnemyNum, crntAttrEnemNum and the two lists are reset by the
-/// init methods.
+/// Stage row plus per-play state: crntAttrEnemNum and the two lists are reset by the init methods,
+/// crntEnemyNum by StageDataController.loadStage.
 /// </summary>
 [System.Serializable]
 public class StageData {
@@ -113,6 +113,7 @@ public class StageData {
 	public void initAttributedEnemyAppearTime()
 	{
 		attrEnemTimeList.Clear();
+		crntAttrEnemNum = 0;
 		
 		Debug.Log ("enemyEncountList.Count: " + enemyEncountList.Count);
 		while(attrEnemTimeList.Count < attributedEnemyNum){

@@ -149,6 +149,13 @@ namespace Tests
 			stage.crntEnemyNum = 1;
 			Assert.True(stage.isAttrEnemyAppearEnabled());
 			Assert.False(stage.isAttrEnemyAppearEnabled());
+
+			// Playing the stage again brings its attributed enemies again.
+			stage.attributedEnemyNum = 1;
+			stage.crntAttrEnemNum = 1;
+			stage.enemyEncountList.Add(3f);
+			stage.initAttributedEnemyAppearTime();
+			Assert.Equal(0, stage.crntAttrEnemNum);
 		}
 
 		[Fact]

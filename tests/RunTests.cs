@@ -50,7 +50,10 @@ namespace Tests
 				Assert.True((float)enemy.transform.position.x < x);
 
 				int bounty = enemy.characterStatus.money;
+				// The sword does 2: one blow kills an enemy left with exactly 2 HP.
+				enemy.characterStatus.hp = 2;
 				game.KillFirstEnemy();
+				Assert.Equal(0, (int)enemy.characterStatus.hp);
 				Assert.Equal(1, (int)game.Get("GameData.totalkill"));
 				Assert.Equal(1, game.Pref("kills"));
 				Assert.Equal(500 + bounty, game.Pref("money"));
@@ -85,6 +88,8 @@ namespace Tests
 					game.Do("wait 0.1");
 				}
 				game.Set("GameData.spGauge", 5f);
+				// A blast does 4: it kills an enemy left with exactly 4 HP.
+				game.Enemies()[0].characterStatus.hp = 4;
 				string output = game.Do("drag 0.5 0.3 0.5 0.6", "wait 0.1");
 				Assert.Matches("sound: Baku0[12]", output);
 				Assert.NotNull(game.Find("MgicRuneEffect(Clone)"));
