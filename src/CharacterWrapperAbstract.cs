@@ -74,7 +74,7 @@ public abstract class CharacterWrapperAbstract : MonoBehaviour, CharacterInterfa
 	/// screen on the left alive is removed and counted as missed.
 	/// </summary>
 	public void move () {
-		if (EL_Singleton<EnemyContainerController>.GetInstance().isPauseAllEnemies) {
+		if (EnemyContainerController.GetInstance().isPauseAllEnemies) {
 			return;
 		}
 		transform.position = transform.position + Vector3.left * characterStatus.speed * GameData.speed * Time.deltaTime;
@@ -139,7 +139,7 @@ public abstract class CharacterWrapperAbstract : MonoBehaviour, CharacterInterfa
 			return;
 		}
 		int dmg = enemy.characterStatus.attack;
-		characterStatus.hp = EL_Singleton<WeaponDataController>.GetInstance().damaageInGameWeaponHp(dmg);
+		characterStatus.hp = WeaponDataController.GetInstance().damaageInGameWeaponHp(dmg);
 		GUIManager.GetGameUI().updateHpText(characterStatus.hp);
 		GameData.cumulativeDmg += dmg;
 		positionDamageEffect(characterStatus.collider.ClosestPointOnBounds(enemy.weaponCollider.transform.position), 10f);
@@ -191,7 +191,7 @@ public abstract class CharacterWrapperAbstract : MonoBehaviour, CharacterInterfa
 	/// </summary>
 	public void incrementKill () {
 		GameData.totalkill++;
-		EL_Singleton<GameData>.GetInstance().incrementKills();
+		GameData.GetInstance().incrementKills();
 		if (GameData.samuraiSprite != null) {
 			GameData.samuraiSprite.setKillNum(GameData.samuraiSprite.getKillNum() + 1);
 		}
@@ -202,7 +202,7 @@ public abstract class CharacterWrapperAbstract : MonoBehaviour, CharacterInterfa
 	/// </summary>
 	public void incrementMoney (CharacterStatus enemy) {
 		GameData.earnedMoney += enemy.money;
-		EL_Singleton<GameData>.GetInstance().addMoney(enemy.money);
+		GameData.GetInstance().addMoney(enemy.money);
 		GUIManager.GetGameUI().updateMoneyText(GameData.earnedMoney);
 	}
 

@@ -16,7 +16,7 @@ public class FoxWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyInt
 	{
 		base.Update();
 		// Pausing skips movement only; base.Update still runs.
-		if (EL_Singleton<EnemyContainerController>.GetInstance().isPauseAllEnemies)
+		if (EnemyContainerController.GetInstance().isPauseAllEnemies)
 		{
 			return;
 		}
@@ -41,7 +41,7 @@ public class FoxWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyInt
 		{
 			// Destroy is deferred to frame end, so the effect below still spawns.
 			UnityEngine.Object.Destroy(base.gameObject);
-			GameObject original = EL_Singleton<PrefabResourceLoader>.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+			GameObject original = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
 			UnityEngine.Object.Instantiate(original);
 		}
 	}

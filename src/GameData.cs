@@ -99,7 +99,7 @@ public class GameData : EL_Singleton<GameData> {
 	}
 
     public WeaponData getWeaponData(int katanaType){
-		return EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType);
+		return WeaponDataController.GetInstance().getCurrentWeaponData(katanaType);
     }
 
 	public void setWeaponDataLevel(int weaponType, int level){

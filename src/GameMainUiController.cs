@@ -79,8 +79,8 @@ public class GameMainUiController : EX2D_GUIController
     
     // Stage progress is frozen while enemies are paused, so the bar does not move during that
     // time.
-    if(!EL_Singleton<EnemyContainerController>.GetInstance().isPauseAllEnemies){
-    stageProgressClip.width = STAGE_WIDTH * EL_Singleton<StageDataController>.GetInstance().getStageProgress(); 
+    if(!EnemyContainerController.GetInstance().isPauseAllEnemies){
+    stageProgressClip.width = STAGE_WIDTH * StageDataController.GetInstance().getStageProgress(); 
     }
 	cumulateSpecialSkillGauge();
     }
@@ -99,7 +99,7 @@ public class GameMainUiController : EX2D_GUIController
 		// stops it from being recreated every frame.
 		if(currentClipValue >= 1.0f && spGaugeMaxEffectObj == null && GameData.samuraiSprite != null){
 			
-			GameObject spGaugeMaxEffectPrefab = EL_Singleton<PrefabResourceLoader>.GetInstance().loadPrefabFromPath("Prefabs/Effects/SpGaugeMaxEffect");
+			GameObject spGaugeMaxEffectPrefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/SpGaugeMaxEffect");
 			spGaugeMaxEffectObj = Instantiate(spGaugeMaxEffectPrefab) as GameObject;
 			
 			// Spawned almost invisible and then scaled out by the tween below.
@@ -147,7 +147,7 @@ public class GameMainUiController : EX2D_GUIController
         {
             case "PauseButton":	
                 // Pause is ignored after stage clear or when no samurai exists.
-                if(!EL_Singleton<StageDataController>.GetInstance().isStageClear && GameData.samuraiSprite != null)
+                if(!StageDataController.GetInstance().isStageClear && GameData.samuraiSprite != null)
                 {
                     GUIManager.OpenPopup("Popup_Pause", "Default");
                     ControllerEnabled = false;

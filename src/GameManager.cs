@@ -70,7 +70,7 @@ public class GameManager : EL_Singleton<GameManager>
 
 	public void loadNextStage()
 	{
-		int maxStageNum = EL_Singleton<GameData>.GetInstance().stageDataList.dataArray.Length;
+		int maxStageNum = GameData.GetInstance().stageDataList.dataArray.Length;
 		// Stage ids run from 1 to the number of stage entries; past the last one play wraps to
 		// stage 1.
 		if (GameData.currentStageId < maxStageNum)
@@ -87,7 +87,7 @@ public class GameManager : EL_Singleton<GameManager>
 	public void loadStage(int stageId)
 	{
 		GameData.isPause = false;
-		EL_Singleton<StageDataController>.GetInstance().loadStage(stageId);
+		StageDataController.GetInstance().loadStage(stageId);
 		GameData.totalkill = 0;
 		GameData.cumulativeDmg = 0;
 	}
@@ -106,16 +106,16 @@ public class GameManager : EL_Singleton<GameManager>
 	public void unloadStage()
 	{
 		GameData.isPause = true;
-		EL_Singleton<StageDataController>.GetInstance().unloadStage();
+		StageDataController.GetInstance().unloadStage();
 	}
 
 	public void loadBackground()
 	{
-		EL_Singleton<BackgroundController>.GetInstance().initSkyBoxRotation();
+		BackgroundController.GetInstance().initSkyBoxRotation();
 		int currentStageId = GameData.currentStageId;
 		if (currentStageId == 1)
 		{
-			EL_Singleton<BackgroundController>.GetInstance().initBackground01();
+			BackgroundController.GetInstance().initBackground01();
 		}
 		else if (currentStageId >= 2 && currentStageId < 19)
 		{
@@ -125,29 +125,29 @@ public class GameManager : EL_Singleton<GameManager>
 			switch (idx)
 			{
 			case 2:
-				EL_Singleton<BackgroundController>.GetInstance().initBackground02();
+				BackgroundController.GetInstance().initBackground02();
 				break;
 			case 3:
-				EL_Singleton<BackgroundController>.GetInstance().initBackground03();
+				BackgroundController.GetInstance().initBackground03();
 				break;
 			case 4:
-				EL_Singleton<BackgroundController>.GetInstance().initBackground04();
+				BackgroundController.GetInstance().initBackground04();
 				break;
 			case 5:
-				EL_Singleton<BackgroundController>.GetInstance().initBackground05();
+				BackgroundController.GetInstance().initBackground05();
 				break;
 			default:
-				EL_Singleton<BackgroundController>.GetInstance().initBackground06();
+				BackgroundController.GetInstance().initBackground06();
 				break;
 			}
 		}
 		else if (currentStageId == 19)
 		{
-			EL_Singleton<BackgroundController>.GetInstance().initBackground07();
+			BackgroundController.GetInstance().initBackground07();
 		}
 		else
 		{
-			EL_Singleton<BackgroundController>.GetInstance().initBackground08();
+			BackgroundController.GetInstance().initBackground08();
 		}
 	
 		RotateSkyBox.setRotationOnOff(true);
@@ -155,19 +155,19 @@ public class GameManager : EL_Singleton<GameManager>
 
 	public void unloadBackground()
 	{
-		EL_Singleton<BackgroundController>.GetInstance().unloadBackground();
+		BackgroundController.GetInstance().unloadBackground();
 	}
 
 	public void unloadAll()
 	{
-		EL_Singleton<GameManager>.GetInstance().unloadStage();
-		EL_Singleton<GameManager>.GetInstance().unloadSamurai();
-		EL_Singleton<EnemyContainerController>.GetInstance().unloadEnemies();
-		EL_Singleton<BackgroundController>.GetInstance().unloadBackground();
+		GameManager.GetInstance().unloadStage();
+		GameManager.GetInstance().unloadSamurai();
+		EnemyContainerController.GetInstance().unloadEnemies();
+		BackgroundController.GetInstance().unloadBackground();
 
 		// Pooled sounds and stored iTween paths are dropped before Resources.UnloadUnusedAssets,
 		// so those references no longer hold assets in memory.
-		EL_ObjectPool<SoundPool>.Clear();
+		SoundPool.Clear();
 
 		initITweenPaths();
 
@@ -176,8 +176,8 @@ public class GameManager : EL_Singleton<GameManager>
 
 	public void unloadAllCharacter()
 	{
-		EL_Singleton<GameManager>.GetInstance().unloadSamurai();
-		EL_Singleton<EnemyContainerController>.GetInstance().unloadEnemies();
+		GameManager.GetInstance().unloadSamurai();
+		EnemyContainerController.GetInstance().unloadEnemies();
 	}
 
 	public static Mode GetCurrentMode()
@@ -212,7 +212,7 @@ public class GameManager : EL_Singleton<GameManager>
 	{
 		GameData.earnedMoney = 0;
 		GUIManager.GetGameUI().updateMoneyText(0);
-		int nowAttackPower = EL_Singleton<WeaponDataController>.GetInstance().loadInGameWeaponHp(GameData.samuraiSprite.getCurrentKatana());
+		int nowAttackPower = WeaponDataController.GetInstance().loadInGameWeaponHp(GameData.samuraiSprite.getCurrentKatana());
 		GUIManager.GetGameUI ().updateHpText (nowAttackPower);
 		GameData.comboNum = 0;
 		GameData.maxCombo = 0;

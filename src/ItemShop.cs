@@ -70,21 +70,21 @@ public class ItemShop : MonoBehaviour
             break;
         case ITEM_ID_GOLD1:
             Debug.Log("ITEM_ID_GOLD1");
-            EL_Singleton<GameData>.GetInstance().addMoney(1000);
+            GameData.GetInstance().addMoney(1000);
             break;
         case ITEM_ID_GOLD2:
             Debug.Log("ITEM_ID_GOLD2");
-            EL_Singleton<GameData>.GetInstance().addMoney(2000);
+            GameData.GetInstance().addMoney(2000);
             break;
         case ITEM_ID_GOLD3:
             Debug.Log("ITEM_ID_GOLD3");
-            EL_Singleton<GameData>.GetInstance().addMoney(5000);
+            GameData.GetInstance().addMoney(5000);
             break;
         case ITEM_ID_GOLD4:
             Debug.Log("ITEM_ID_GOLD4");
-            EL_Singleton<GameData>.GetInstance().addMoney(10000);
+            GameData.GetInstance().addMoney(10000);
             break;
         }
-        GUIManager.GetMenu("Menu_Shop").GetComponent<Menu_Shop>().currentMoneyText.text = string.Empty + EL_Singleton<GameData>.GetInstance().getMoney();
+        GUIManager.GetMenu("Menu_Shop").GetComponent<Menu_Shop>().currentMoneyText.text = string.Empty + GameData.GetInstance().getMoney();
     }
 }

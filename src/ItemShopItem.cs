@@ -29,7 +29,7 @@ public class ItemShopItem : MonoBehaviour {
 	/// </summary>
 	public void setTextsByKatanaType(int katanaType, int level){
 
-		WeaponData wpndata = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType, level);
+		WeaponData wpndata = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType, level);
 
 		levelVal.text = "Level " + wpndata.level;
 		attackVal.text = string.Empty + wpndata.attack;
@@ -60,7 +60,7 @@ public class ItemShopItem : MonoBehaviour {
 	/// </summary>
 	public void setWeaponImgByLevel(int katanaType, int level){
 		
-		WeaponDataList wpnDataList = EL_Singleton<WeaponDataController>.GetInstance().weaponDataListList[katanaType];
+		WeaponDataList wpnDataList = WeaponDataController.GetInstance().weaponDataListList[katanaType];
         // The id lookup is rebuilt before getData so the level resolves in this list.
         wpnDataList.initIdArrayPosHash();
 		WeaponData wpndata = wpnDataList.getData(level);

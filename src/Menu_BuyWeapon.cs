@@ -53,7 +53,7 @@ public class Menu_BuyWeapon : EX2D_GUIController
 	{
 		// Labels are rebuilt here, so shop rows are created each time the menu assigns its
 		// strings.
-		currentMoneyText.text = EL_Singleton<GameData>.GetInstance().getMoney() + " gold";
+		currentMoneyText.text = GameData.GetInstance().getMoney() + " gold";
 		initShopItem();
 	}
 	
@@ -135,10 +135,10 @@ public class Menu_BuyWeapon : EX2D_GUIController
 
 	private bool canBuyOrUpgradeWeapon(int katanaType, int buyOrUpgrade){
 		
-		WeaponData currentWpn = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType);
+		WeaponData currentWpn = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType);
 		// Price of the next level above the current one.
-		int cost = EL_Singleton<WeaponDataController>.GetInstance().getWeaponPrice(katanaType ,buyOrUpgrade, currentWpn.level + 1);
-		int money = EL_Singleton<GameData>.GetInstance().getMoney();
+		int cost = WeaponDataController.GetInstance().getWeaponPrice(katanaType ,buyOrUpgrade, currentWpn.level + 1);
+		int money = GameData.GetInstance().getMoney();
 
         Debug.Log("cost: " + cost + ", money: " + money);
 
@@ -155,11 +155,11 @@ public class Menu_BuyWeapon : EX2D_GUIController
 	public void buyOrUpgrade(int katanaType, int buyOrUpgrade){
 		upgradeButtonAction(katanaType);
 		setNextLevelInfo(katanaType);
-		this.currentMoneyText.text = string.Empty + EL_Singleton<GameData>.GetInstance().getMoney();
+		this.currentMoneyText.text = string.Empty + GameData.GetInstance().getMoney();
 	}
 	
 	public void upgradeButtonAction(int buttonWeaponType){
-		int currentWeaponLevel = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponLevel(buttonWeaponType);
+		int currentWeaponLevel = WeaponDataController.GetInstance().getCurrentWeaponLevel(buttonWeaponType);
 		// The stored level never exceeds WEAPONMAX_LEVEL; an upgrade at level 20 saves 20 again.
 		int nextWeaponLevel = Mathf.Clamp(currentWeaponLevel + 1, 1, WEAPONMAX_LEVEL);
 
@@ -179,13 +179,13 @@ public class Menu_BuyWeapon : EX2D_GUIController
 	
 	public void setNextLevelInfo(int katanaType){
 
-		int currentWeaponLevel = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponLevel(katanaType);
+		int currentWeaponLevel = WeaponDataController.GetInstance().getCurrentWeaponLevel(katanaType);
 
         // Rows are keyed 1..WEAPONMAX_LEVEL, so a level outside that range has no row to update.
         if (currentWeaponLevel <= WEAPONMAX_LEVEL)
         {
 
-		WeaponData currentWeapond = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType, currentWeaponLevel);
+		WeaponData currentWeapond = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType, currentWeaponLevel);
 
 
 		weaponListItemList[currentWeaponLevel].buyButton.gameObject.SetActive(false);
@@ -203,11 +203,11 @@ public class Menu_BuyWeapon : EX2D_GUIController
 
 	private void initShopItem(){
 
-        EL_Singleton<GameData>.GetInstance().skillDataList.initIdArrayPosHash();
+        GameData.GetInstance().skillDataList.initIdArrayPosHash();
 
         GameObject weaponListItemTemplate = Resources.Load("Prefabs/ShopItems/WeaponShopItem", typeof(GameObject)) as GameObject;
 
-        int currentWeaponLevel = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponLevel(katanaType);
+        int currentWeaponLevel = WeaponDataController.GetInstance().getCurrentWeaponLevel(katanaType);
 
         // Builds rows for levels 1..Menu_Shop.WEAPONMAX_LEVEL; level numbers are i + 1.
         for (int i = 0; i < Menu_Shop.WEAPONMAX_LEVEL; i++)
@@ -216,7 +216,7 @@ public class Menu_BuyWeapon : EX2D_GUIController
 
             int currentWeaponLevelCorrect = i + 1;
 
-            WeaponData currentWeapond = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType, currentWeaponLevelCorrect);
+            WeaponData currentWeapond = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType, currentWeaponLevelCorrect);
 
             ItemShopItem shopItem = item.GetComponent<ItemShopItem>();
 

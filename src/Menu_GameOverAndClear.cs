@@ -53,7 +53,7 @@ public class Menu_GameOverAndClear : EX2D_GUIController{
 	/// </summary>
 	IEnumerator destroyAllGameMainObjects(float waitSec){
    	   yield return new WaitForSeconds(waitSec);
-		EL_Singleton<GameManager>.GetInstance().unloadAll();
+		GameManager.GetInstance().unloadAll();
 	   button.gameObject.SetActiveRecursively(true);
 	   twitterButton.gameObject.SetActiveRecursively(true);
 	}
@@ -95,7 +95,7 @@ public class Menu_GameOverAndClear : EX2D_GUIController{
 	  // only for a stage clear that has a current stage.
 	  if(menuType == GameOverOrClearType.STAGECLEAR && GameData.currentStage != null){
 		  bonusText.text = ""+GameData.currentStage.clearBonus;
-		  EL_Singleton<GameData>.GetInstance().addMoney(System.Convert.ToInt32(bonusText.text));
+		  GameData.GetInstance().addMoney(System.Convert.ToInt32(bonusText.text));
 	  }
 	  else{
 		  bonusText.text = "0";
@@ -183,9 +183,9 @@ public class Menu_GameOverAndClear : EX2D_GUIController{
 		int totalkill = GameData.totalkill;
 		int samuraiKillNum = GameData.samuraiSprite.getKillNum();
 		
-		EL_Singleton<GameManager>.GetInstance().loadSamurai();
-		EL_Singleton<GameManager>.GetInstance().loadNextStage();
-		EL_Singleton<GameManager>.GetInstance().loadBackground();
+		GameManager.GetInstance().loadSamurai();
+		GameManager.GetInstance().loadNextStage();
+		GameManager.GetInstance().loadBackground();
 		
 		GameData.totalkill = totalkill;
 		
@@ -205,12 +205,12 @@ public class Menu_GameOverAndClear : EX2D_GUIController{
 		
 		if(score > 0){
 			int maxCombo = GameData.maxCombo;
-			EL_Singleton<GameData>.GetInstance().saveScoreCombo(score,maxCombo);
+			GameData.GetInstance().saveScoreCombo(score,maxCombo);
 		}
 
 		// Prefabs are destroyed before UnloadUnusedAssets so that their assets are no longer
 		// referenced and can be freed.
-		EL_Singleton<PrefabResourceLoader>.GetInstance().destroyAll();
+		PrefabResourceLoader.GetInstance().destroyAll();
 
 		Resources.UnloadUnusedAssets();
 

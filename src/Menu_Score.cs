@@ -94,7 +94,7 @@ public class Menu_Score : EX2D_GUIController {
    }
    
 	public void initScoreComboList(){
-		EL_Singleton<GameData>.GetInstance().loadScoreCombo();
+		GameData.GetInstance().loadScoreCombo();
 		
 		for(int i = 0; i < GameData.scoreComboList.Count; i++){
 			ScoreComboListItem scoreComboListItem = (ScoreComboListItem)Instantiate(scoreComboListItemPrefab);

@@ -62,7 +62,7 @@ public class Menu_Shop : EX2D_GUIController {
 	/////////////////////////////////////////////////////////////////////
    
    override protected void AssignLocalizedStrings(){
-		currentMoneyText.text = EL_Singleton<GameData>.GetInstance().getMoney()+" gold";
+		currentMoneyText.text = GameData.GetInstance().getMoney()+" gold";
 
 	   if(!isInitiated){
 		   initShopItem(0,1000,100);
@@ -153,10 +153,10 @@ public class Menu_Shop : EX2D_GUIController {
    
    
    	bool canBuyOrUpgradeWeapon(int katanaType, int buyOrUpgrade){
-   		WeaponData weaponData =EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType);
+   		WeaponData weaponData =WeaponDataController.GetInstance().getCurrentWeaponData(katanaType);
    		// The price is looked up for the next level, current level + 1.
-   		int weaponPrice = EL_Singleton<WeaponDataController>.GetInstance().getWeaponPrice(katanaType,buyOrUpgrade, weaponData.level+1);
-   		int currentMoney = EL_Singleton<GameData>.GetInstance().getMoney();
+   		int weaponPrice = WeaponDataController.GetInstance().getWeaponPrice(katanaType,buyOrUpgrade, weaponData.level+1);
+   		int currentMoney = GameData.GetInstance().getMoney();
    		
    		// Succeeds when money equals the price exactly: 500 gold against a price of 500 is
    		// allowed.
@@ -185,7 +185,7 @@ public class Menu_Shop : EX2D_GUIController {
    		}
    		
    		// This label drops the " gold" suffix that AssignLocalizedStrings adds.
-   		currentMoneyText.text = string.Empty+ EL_Singleton<GameData>.GetInstance().getMoney();
+   		currentMoneyText.text = string.Empty+ GameData.GetInstance().getMoney();
    	}
    /////////////////////////////////////////////////////////////////////
    // init
@@ -257,13 +257,13 @@ public class Menu_Shop : EX2D_GUIController {
 
 		GameObject weaponListItemPrefab = Resources.Load("Prefabs/WeaponListItemPrefab", typeof(GameObject)) as GameObject;
 		
-		for(int i = 0; i < EL_Singleton<WeaponDataController>.GetInstance().weaponDataListList.Length; i++ ){
+		for(int i = 0; i < WeaponDataController.GetInstance().weaponDataListList.Length; i++ ){
 		
 
 			GameObject weaponListItemObj = Instantiate(weaponListItemPrefab) as GameObject;
-			WeaponData weaponData = 	EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(i);
+			WeaponData weaponData = 	WeaponDataController.GetInstance().getCurrentWeaponData(i);
 
-			weaponListItemObj.GetComponent<WeaponListItem>().weaponTitle.text = EL_Singleton<WeaponDataController>.GetInstance().getWeaponFullName(i);
+			weaponListItemObj.GetComponent<WeaponListItem>().weaponTitle.text = WeaponDataController.GetInstance().getWeaponFullName(i);
 			weaponListItemObj.GetComponent<WeaponListItem>().levelValue.text = ""+weaponData.level;
 			weaponListItemObj.GetComponent<WeaponListItem>().atkValue.text = ""+weaponData.attack;
 			weaponListItemObj.GetComponent<WeaponListItem>().spdValue.text = ""+ weaponData.speed;
@@ -284,7 +284,7 @@ public class Menu_Shop : EX2D_GUIController {
 			int buyOrUpgradeValue = 	setButtonNames(weaponListItemObj,i);
 			if(buyOrUpgradeValue == 0){
 				// For an unowned weapon the shown price is taken as the buy price at level 2.
-				int buyPrice = EL_Singleton<WeaponDataController>.GetInstance().getWeaponPrice(i,0,2);
+				int buyPrice = WeaponDataController.GetInstance().getWeaponPrice(i,0,2);
 				weaponListItemObj.GetComponent<WeaponListItem>().priceValue.text = ""+buyPrice;
 			}
 
@@ -297,7 +297,7 @@ public class Menu_Shop : EX2D_GUIController {
 	
 	void initWeaponSecondTime(){
 
-		for(int i = 0; i < EL_Singleton<WeaponDataController>.GetInstance().weaponDataListList.Length; i++ ){
+		for(int i = 0; i < WeaponDataController.GetInstance().weaponDataListList.Length; i++ ){
 			setButtonNames(weaponListItemList[i],i);
 		}
 		
@@ -315,8 +315,8 @@ public class Menu_Shop : EX2D_GUIController {
 	/// the same values as BUTTONTYPE_BUY and BUTTONTYPE_UPGRADE.
 	/// </summary>
 	public int setButtonNames(GameObject weaponListItem, int katanaType){
-		bool isBuyed = EL_Singleton<WeaponDataController>.GetInstance().hasWeapon(katanaType);
-		int weaponCurrentLevel = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponLevel(katanaType);
+		bool isBuyed = WeaponDataController.GetInstance().hasWeapon(katanaType);
+		int weaponCurrentLevel = WeaponDataController.GetInstance().getCurrentWeaponLevel(katanaType);
 		
 		// At max level the button's active state is left as it is, so setNextLevelInfo's hide
 		// holds.
@@ -350,9 +350,9 @@ public class Menu_Shop : EX2D_GUIController {
 	public void updateWeaponListItemInfo(int katanaType){
 		GameObject weaponListItem = weaponListItemList[katanaType].gameObject;	
 		
-		WeaponData weaponData = 	EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType);
+		WeaponData weaponData = 	WeaponDataController.GetInstance().getCurrentWeaponData(katanaType);
 					
-		weaponListItem.GetComponent<WeaponListItem>().weaponTitle.text = EL_Singleton<WeaponDataController>.GetInstance().getWeaponFullName(katanaType);
+		weaponListItem.GetComponent<WeaponListItem>().weaponTitle.text = WeaponDataController.GetInstance().getWeaponFullName(katanaType);
 		weaponListItem.GetComponent<WeaponListItem>().levelValue.text = ""+weaponData.level;
 		
 		weaponListItem.GetComponent<WeaponListItem>().atkValue.text = ""+weaponData.attack;
@@ -402,7 +402,7 @@ public class Menu_Shop : EX2D_GUIController {
 	
 	// When the upgrade button is pressed
 	public void upgradeButtonAction(int buttonWeaponType){
-		int currentWeaponLevel = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponLevel(buttonWeaponType);
+		int currentWeaponLevel = WeaponDataController.GetInstance().getCurrentWeaponLevel(buttonWeaponType);
 		// Clamped to 1..WEAPONMAX_LEVEL; an upgrade at level 20 writes 20 again.
 		int weaponUpgradeLevel = Mathf.Clamp(currentWeaponLevel+1,1,WEAPONMAX_LEVEL);
 		
@@ -425,10 +425,10 @@ public class Menu_Shop : EX2D_GUIController {
 	
    // display the stats of the weapon's current level
    public void setNextLevelInfo(int katanaType){
-   		int weaponCurrentLevel = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponLevel(katanaType);
+   		int weaponCurrentLevel = WeaponDataController.GetInstance().getCurrentWeaponLevel(katanaType);
    		
    		if(weaponCurrentLevel <= Menu_Shop.WEAPONMAX_LEVEL){
-   			WeaponData weaponDataChoosen = 	EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType,weaponCurrentLevel);
+   			WeaponData weaponDataChoosen = 	WeaponDataController.GetInstance().getCurrentWeaponData(katanaType,weaponCurrentLevel);
    			weaponListItemList[katanaType].GetComponent<WeaponListItem>().levelValue.text = ""+weaponDataChoosen.level;
 					
 			weaponListItemList[katanaType].GetComponent<WeaponListItem>().atkValue.text = ""+weaponDataChoosen.attack;

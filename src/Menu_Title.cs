@@ -26,13 +26,13 @@ public class Menu_Title : EX2D_GUIController {
 		
 
 		// ON_OFFボタンの設定
-		if(EL_Singleton<GameData>.GetInstance().getUseBGM())
+		if(GameData.GetInstance().getUseBGM())
 		{
 			SoundPool.PlayBGM("TitleBGM");
 			bgmDisableIcon.SetActiveRecursively(false);
 		}
 		
-		if(EL_Singleton<GameData>.GetInstance().getUseSE())
+		if(GameData.GetInstance().getUseSE())
 		{
 			seDisableIcon.SetActiveRecursively(false);
 		}
@@ -95,13 +95,13 @@ public class Menu_Title : EX2D_GUIController {
 		case "StartButton":
 
 			ControllerEnabled = false;
-			EL_Singleton<GameManager>.GetInstance().startStgBGM();
+			GameManager.GetInstance().startStgBGM();
 			
-			EL_Singleton<GameManager>.GetInstance().loadSamurai();
-			EL_Singleton<GameManager>.GetInstance().loadStage(1);
-			EL_Singleton<WeaponDataController>.GetInstance().initInGameWeaponHp();
-			EL_Singleton<GameManager>.GetInstance().initGameMenuParams();
-			EL_Singleton<GameManager>.GetInstance().loadBackground();
+			GameManager.GetInstance().loadSamurai();
+			GameManager.GetInstance().loadStage(1);
+			WeaponDataController.GetInstance().initInGameWeaponHp();
+			GameManager.GetInstance().initGameMenuParams();
+			GameManager.GetInstance().loadBackground();
 			
 			GameManager.SetCurrentMode(GameManager.Mode.Game);
 
@@ -148,17 +148,17 @@ public class Menu_Title : EX2D_GUIController {
 	
 	void bgmOnOff()
 	{
-		bool currentBgm = EL_Singleton<GameData>.GetInstance().getUseBGM();
+		bool currentBgm = GameData.GetInstance().getUseBGM();
 		
 		if(currentBgm)
 		{
-			EL_Singleton<GameData>.GetInstance().setUseBGM(0);
+			GameData.GetInstance().setUseBGM(0);
 			bgmDisableIcon.SetActiveRecursively(true);
 			SoundPool.StopBGM();
 		}
 		else
 		{
-			EL_Singleton<GameData>.GetInstance().setUseBGM(1);
+			GameData.GetInstance().setUseBGM(1);
 			bgmDisableIcon.SetActiveRecursively(false);
 			SoundPool.PlayBGM("TitleBGM");
 		}
@@ -170,16 +170,16 @@ public class Menu_Title : EX2D_GUIController {
 	 */
 	void seOnOff()
 	{
-		bool currentSe = EL_Singleton<GameData>.GetInstance().getUseSE();
+		bool currentSe = GameData.GetInstance().getUseSE();
 		
 		if(currentSe)
 		{
-			EL_Singleton<GameData>.GetInstance().setUseSE(0);
+			GameData.GetInstance().setUseSE(0);
 			seDisableIcon.SetActiveRecursively(true);
 		}
 		else
 		{
-			EL_Singleton<GameData>.GetInstance().setUseSE(1);
+			GameData.GetInstance().setUseSE(1);
 			seDisableIcon.SetActiveRecursively(false);
 		}
 	}

@@ -124,13 +124,13 @@ public class Popup_Common : EX2D_GUIController {
 	public void buttonBuyButton(EX2D_Button iButton){
 		switch( iButton.name ){
 		case "OKButton":
-			WeaponData crntWeaponData = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData (shop_katanaType);
+			WeaponData crntWeaponData = WeaponDataController.GetInstance().getCurrentWeaponData (shop_katanaType);
 			// Price is looked up for the next level, e.g. a level 2 weapon is charged the level 3
 			// price.
-			int price = EL_Singleton<WeaponDataController>.GetInstance ().getWeaponPrice (shop_katanaType, shop_buyOrUpgrade, crntWeaponData.level + 1);
+			int price = WeaponDataController.GetInstance ().getWeaponPrice (shop_katanaType, shop_buyOrUpgrade, crntWeaponData.level + 1);
 			// Money is clamped at zero by setMoney, so this never goes negative even if the price
 			// exceeds the balance.
-			EL_Singleton<GameData>.GetInstance ().decrementMoney (price);
+			GameData.GetInstance ().decrementMoney (price);
 			ControllerEnabled = false;
 			Menu_BuyWeapon buyMenu = GUIManager.GetMenu ("Menu_BuyWeapon").GetComponent<Menu_BuyWeapon> ();
 			buyMenu.buyOrUpgrade(shop_katanaType, shop_buyOrUpgrade);
@@ -176,7 +176,7 @@ public class Popup_Common : EX2D_GUIController {
 			if(GameData.earnedMoney > 0){
 				int earnedmoney = GameData.earnedMoney;
 				int combo = GameData.maxCombo;
-				EL_Singleton<GameData>.GetInstance().saveScoreCombo(earnedmoney, combo);
+				GameData.GetInstance().saveScoreCombo(earnedmoney, combo);
 			}
 		
 			SoundPool.StopBGM();
@@ -185,8 +185,8 @@ public class Popup_Common : EX2D_GUIController {
 			// destroyed after a one second wait.
 			GUIManager.GetMenu("Menu_Title").Open("None");
 			GUIManager.GetPopup("Popup_Pause").Close("Default");
-			EL_Singleton<GameManager>.GetInstance().unloadAllCharacter();
-			EL_Singleton<GameManager>.GetInstance().waitAndDestroyAll(1f);
+			GameManager.GetInstance().unloadAllCharacter();
+			GameManager.GetInstance().waitAndDestroyAll(1f);
 
 			GUIManager.GetPopup("Popup_Common").Close("Default");
 			

@@ -14,7 +14,7 @@ public class Popup_Help : EX2D_GUIController {
 	public override void Close(string animationName)
 	{
 		// Unpausing happens before the close animation so the game resumes as the popup shrinks.
-		EL_Singleton<GameManager>.GetInstance().setPause(false);
+		GameManager.GetInstance().setPause(false);
 		base.Close(animationName);
 	}
 	
@@ -47,7 +47,7 @@ public class Popup_Help : EX2D_GUIController {
 	
 	IEnumerator waitAndPause(float waitSec){
 		yield return new WaitForSeconds(waitSec);
-		EL_Singleton<GameManager>.GetInstance().setPause(true);
+		GameManager.GetInstance().setPause(true);
 	}
 	
 	protected override void PlayCloseAnimation(string animationName){
@@ -68,7 +68,7 @@ public class Popup_Help : EX2D_GUIController {
 		// Character input is blocked and re-enabled 0.2 s later, so the tap that closed the popup
 		// does not also act in game.
 		CharacterMotion.isKeyEnabled = false;
-		EL_Singleton<GameManager>.GetInstance().StartCoroutine(GameManager.waitAndEnableInput(0.2f));
+		GameManager.GetInstance().StartCoroutine(GameManager.waitAndEnableInput(0.2f));
 		base.OnClosed();
 	}
 	

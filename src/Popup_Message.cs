@@ -29,7 +29,7 @@ public class Popup_Message : EX2D_GUIController {
 	}
 	public override void Close(string animationName)
 	{
-		EL_Singleton<GameManager>.GetInstance().setPause(false);
+		GameManager.GetInstance().setPause(false);
 		base.Close(animationName);
 	}
 	
@@ -60,7 +60,7 @@ public class Popup_Message : EX2D_GUIController {
 	
 	IEnumerator waitAndPause(float waitSec){
 		yield return new WaitForSeconds(waitSec);
-		EL_Singleton<GameManager>.GetInstance().setPause(true);
+		GameManager.GetInstance().setPause(true);
 	}
 	
 	protected override void PlayCloseAnimation(string animationName){
@@ -80,7 +80,7 @@ public class Popup_Message : EX2D_GUIController {
 	public override void OnClosed(){
 		GUIManager.GetGameUI().enabled = true;
 		CharacterMotion.isKeyEnabled = false;
-		EL_Singleton<GameManager>.GetInstance().StartCoroutine(GameManager.waitAndEnableInput(0.2f));
+		GameManager.GetInstance().StartCoroutine(GameManager.waitAndEnableInput(0.2f));
 		base.OnClosed();
 	}
 	
@@ -103,7 +103,7 @@ public class Popup_Message : EX2D_GUIController {
 					else{
 						// The end dialogue triggers the ending display before closing.
 						if(dialogType == StartOrEndDialog.end){
-							EL_Singleton<StageDataController>.GetInstance().displayTrueNormalEnding();
+							StageDataController.GetInstance().displayTrueNormalEnding();
 							Close("None");
 						}else{
 							Close("None");
@@ -133,8 +133,8 @@ public class Popup_Message : EX2D_GUIController {
 		initDialog(messageId);
 	}
 	private void initDialog(int messageId){
-		EL_Singleton<GameData>.GetInstance ().messageDataList.initIdArrayPosHash();
-		messageData = EL_Singleton<GameData>.GetInstance ().messageDataList.getData (messageId);
+		GameData.GetInstance ().messageDataList.initIdArrayPosHash();
+		messageData = GameData.GetInstance ().messageDataList.getData (messageId);
 		
 		// メッセージフレーム設定
 		if(messageData.type == 0) {

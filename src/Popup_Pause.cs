@@ -10,7 +10,7 @@ public class Popup_Pause : EX2D_GUIController {
 	}
 	public override void Close(string animationName)
 	{
-		EL_Singleton<GameManager>.GetInstance().setPause(false);
+		GameManager.GetInstance().setPause(false);
 		base.Close(animationName);
 	}
 	
@@ -37,7 +37,7 @@ public class Popup_Pause : EX2D_GUIController {
 	public override void OnOpened(){
 		// Pausing waits for the open tween's completion callback, so it only happens with the
 		// "Default" animation.
-		EL_Singleton<GameManager>.GetInstance().setPause(true);
+		GameManager.GetInstance().setPause(true);
 		base.OnOpened();
 	}
 	

@@ -205,85 +205,85 @@ public class SamuraiWrapper : CharacterWrapperAbstract {
         // explosion01.
         switch (skillData.id) {
         case 1 :
-            EL_Singleton<SkillEffectController>.GetInstance().explosion01Explodsion(this.gameObject);
+            SkillEffectController.GetInstance().explosion01Explodsion(this.gameObject);
             break;
         case 2 :
-            EL_Singleton<SkillEffectController>.GetInstance().explosion02Explodsion(this.gameObject);
+            SkillEffectController.GetInstance().explosion02Explodsion(this.gameObject);
             break;
         case 3 :
-            EL_Singleton<SkillEffectController>.GetInstance().explosion03Explodsion(this.gameObject);
+            SkillEffectController.GetInstance().explosion03Explodsion(this.gameObject);
             break;
         case 4 :
-            EL_Singleton<SkillEffectController>.GetInstance().fireBall01Effect(this.gameObject);
+            SkillEffectController.GetInstance().fireBall01Effect(this.gameObject);
             break;
         case 5 :
-            EL_Singleton<SkillEffectController>.GetInstance().fireBall02Effect(this.gameObject);
+            SkillEffectController.GetInstance().fireBall02Effect(this.gameObject);
             break;
         case 6 :
-            EL_Singleton<SkillEffectController>.GetInstance().fireBall03Effect(this.gameObject, false);
+            SkillEffectController.GetInstance().fireBall03Effect(this.gameObject, false);
             break;
         case 7 :
-            EL_Singleton<SkillEffectController>.GetInstance().waterSpecial01Effect(this.gameObject);
+            SkillEffectController.GetInstance().waterSpecial01Effect(this.gameObject);
             break;
         case 8 :
-            EL_Singleton<SkillEffectController>.GetInstance().waterSpecial02Effect(this.gameObject);
+            SkillEffectController.GetInstance().waterSpecial02Effect(this.gameObject);
             break;
         case 9 :
-            EL_Singleton<SkillEffectController>.GetInstance().waterSpecial03Effect(this.gameObject);
+            SkillEffectController.GetInstance().waterSpecial03Effect(this.gameObject);
             break;
         case 10 :
-            EL_Singleton<SkillEffectController>.GetInstance().lighteningSpecial01Effect(this.gameObject);
-            EL_Singleton<SkillEffectController>.GetInstance().paralyzeSpecial01Effect(this.gameObject);
+            SkillEffectController.GetInstance().lighteningSpecial01Effect(this.gameObject);
+            SkillEffectController.GetInstance().paralyzeSpecial01Effect(this.gameObject);
             break;
         case 11 :
-            EL_Singleton<SkillEffectController>.GetInstance().lighteningSpecial02Effect(this.gameObject);
-            EL_Singleton<SkillEffectController>.GetInstance().paralyzeSpecial02Effect(this.gameObject);
+            SkillEffectController.GetInstance().lighteningSpecial02Effect(this.gameObject);
+            SkillEffectController.GetInstance().paralyzeSpecial02Effect(this.gameObject);
             break;
         case 12 :
-            EL_Singleton<SkillEffectController>.GetInstance().lighteningSpecial03Effect(this.gameObject);
-            EL_Singleton<SkillEffectController>.GetInstance().paralyzeSpecial03Effect(this.gameObject);
+            SkillEffectController.GetInstance().lighteningSpecial03Effect(this.gameObject);
+            SkillEffectController.GetInstance().paralyzeSpecial03Effect(this.gameObject);
             break;
         case 13 :
-            EL_Singleton<SkillEffectController>.GetInstance().waterMulti01Effect(this.gameObject);
-            EL_Singleton<SkillEffectController>.GetInstance().healingSpecial01Effect(this.gameObject);
+            SkillEffectController.GetInstance().waterMulti01Effect(this.gameObject);
+            SkillEffectController.GetInstance().healingSpecial01Effect(this.gameObject);
             break;
         case 14 :
-            EL_Singleton<SkillEffectController>.GetInstance().waterMulti02Effect(this.gameObject);
-            EL_Singleton<SkillEffectController>.GetInstance().healingSpecial02Effect(this.gameObject);
+            SkillEffectController.GetInstance().waterMulti02Effect(this.gameObject);
+            SkillEffectController.GetInstance().healingSpecial02Effect(this.gameObject);
             break;
         case 15 :
-            EL_Singleton<SkillEffectController>.GetInstance().waterMulti03Effect(this.gameObject);
-            EL_Singleton<SkillEffectController>.GetInstance().healingSpecial03Effect(this.gameObject);
+            SkillEffectController.GetInstance().waterMulti03Effect(this.gameObject);
+            SkillEffectController.GetInstance().healingSpecial03Effect(this.gameObject);
             break;
         case 16 :
-            EL_Singleton<SkillEffectController>.GetInstance().meteor01Effect(this.gameObject);
+            SkillEffectController.GetInstance().meteor01Effect(this.gameObject);
             break;
         case 17 :
-            EL_Singleton<SkillEffectController>.GetInstance().meteor02Effect(this.gameObject);
+            SkillEffectController.GetInstance().meteor02Effect(this.gameObject);
             break;
         case 18 :
-            EL_Singleton<SkillEffectController>.GetInstance().meteor03Effect(this.gameObject);
+            SkillEffectController.GetInstance().meteor03Effect(this.gameObject);
             break;
         case 19 :
-            EL_Singleton<SkillEffectController>.GetInstance().healingSpecial01Effect(this.gameObject);
+            SkillEffectController.GetInstance().healingSpecial01Effect(this.gameObject);
             break;
         case 20 :
-            EL_Singleton<SkillEffectController>.GetInstance().healingSpecial02Effect(this.gameObject);
+            SkillEffectController.GetInstance().healingSpecial02Effect(this.gameObject);
             break;
         case 21 :
-            EL_Singleton<SkillEffectController>.GetInstance().healingSpecial03Effect(this.gameObject);
+            SkillEffectController.GetInstance().healingSpecial03Effect(this.gameObject);
             break;
         case 22 :
-            EL_Singleton<SkillEffectController>.GetInstance().paralyzeSpecial01Effect(this.gameObject);
+            SkillEffectController.GetInstance().paralyzeSpecial01Effect(this.gameObject);
             break;
         case 23 :
-            EL_Singleton<SkillEffectController>.GetInstance().paralyzeSpecial02Effect(this.gameObject);
+            SkillEffectController.GetInstance().paralyzeSpecial02Effect(this.gameObject);
             break;
         case 24 :
-            EL_Singleton<SkillEffectController>.GetInstance().paralyzeSpecial03Effect(this.gameObject);
+            SkillEffectController.GetInstance().paralyzeSpecial03Effect(this.gameObject);
             break;
         default :
-            EL_Singleton<SkillEffectController>.GetInstance().explosion01Explodsion(this.gameObject);
+            SkillEffectController.GetInstance().explosion01Explodsion(this.gameObject);
             break;
         }
 

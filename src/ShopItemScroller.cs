@@ -16,7 +16,7 @@ public class ShopItemScroller : EL_FlickScroll {
 		tmpVector.y += mVelocity;
 		// Y is clamped between 0 and itemHeight times (weapon list count + itemNum), e.g. 5
 		// weapons, itemNum 2, height 100 gives 0..700.
-		tmpVector.y = Mathf.Clamp (tmpVector.y, 0, itemHeight * (EL_Singleton<WeaponDataController>.GetInstance().weaponDataListList.Length + itemNum));
+		tmpVector.y = Mathf.Clamp (tmpVector.y, 0, itemHeight * (WeaponDataController.GetInstance().weaponDataListList.Length + itemNum));
 		this.transform.localPosition = tmpVector;
 	}
 }

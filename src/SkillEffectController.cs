@@ -428,14 +428,14 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 		int katanaType = mainCharacter.GetComponent<SamuraiWrapper>().getCurrentKatana();;
 		// The new HP is capped at the current katana's maximum. For example, with 80 HP, a skill
 		// attack of 30 and a maximum of 100, HP becomes 100, not 110.
-		if (nowHp + incHp <= EL_Singleton<WeaponDataController>.GetInstance().getMaxHpOnWeapon(katanaType)){
+		if (nowHp + incHp <= WeaponDataController.GetInstance().getMaxHpOnWeapon(katanaType)){
 			samuraiStatus.hp = nowHp + incHp;
 		}else{
-			samuraiStatus.hp = EL_Singleton<WeaponDataController>.GetInstance().getMaxHpOnWeapon(katanaType);
+			samuraiStatus.hp = WeaponDataController.GetInstance().getMaxHpOnWeapon(katanaType);
 		}
 		// The healed HP is written to the weapon data as well as to the character status, and then
 		// shown in the UI, so all three stay equal.
-		EL_Singleton<WeaponDataController>.GetInstance().setInGameWeaponHp(katanaType, samuraiStatus.hp);
+		WeaponDataController.GetInstance().setInGameWeaponHp(katanaType, samuraiStatus.hp);
 		GUIManager.GetGameUI().updateHpText(samuraiStatus.hp);
 		// The heal visual stays up for 3 seconds and is then destroyed. The HP is already applied
 		// before this wait.
@@ -472,7 +472,7 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 		
 		// One paralyze effect is placed on each enemy present now, 10 units nearer on z. Enemies
 		// that appear later get no effect.
-		CharacterWrapperAbstract[] enemyArray = EL_Singleton<EnemyContainerController>.GetInstance().getEnemies();
+		CharacterWrapperAbstract[] enemyArray = EnemyContainerController.GetInstance().getEnemies();
 		foreach (CharacterWrapperAbstract enemy in enemyArray){
 			GameObject effectObject = instantiateEffect(type, mainCharacter);
 			effectList.Add(effectObject);
@@ -481,17 +481,17 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 			effectObject.transform.position = emenTmpVector;
 		}
 		if (skill == SkillEffect.PARALYZE01){
-			EL_Singleton<EnemyContainerController>.GetInstance().paralizeTime = 2f;
-			EL_Singleton<EnemyContainerController>.GetInstance().paralyzeAllEnemies(1f);
+			EnemyContainerController.GetInstance().paralizeTime = 2f;
+			EnemyContainerController.GetInstance().paralyzeAllEnemies(1f);
 		}else if (skill == SkillEffect.PARALYZE02){
-			EL_Singleton<EnemyContainerController>.GetInstance().paralizeTime = 3f;
-			EL_Singleton<EnemyContainerController>.GetInstance().paralyzeAllEnemies(1f);
+			EnemyContainerController.GetInstance().paralizeTime = 3f;
+			EnemyContainerController.GetInstance().paralyzeAllEnemies(1f);
 		}else{
-			EL_Singleton<EnemyContainerController>.GetInstance().paralizeTime = 4f;
-			EL_Singleton<EnemyContainerController>.GetInstance().paralyzeAllEnemies(1f);
+			EnemyContainerController.GetInstance().paralizeTime = 4f;
+			EnemyContainerController.GetInstance().paralyzeAllEnemies(1f);
 		}
 		// The wait follows paralizeTime as set just above, 2, 3 or 4 seconds by level.
-		yield return new WaitForSeconds(EL_Singleton<EnemyContainerController>.GetInstance().paralizeTime);
+		yield return new WaitForSeconds(EnemyContainerController.GetInstance().paralizeTime);
 		
 		this.onCompleteParalyze(effectList);
 		
@@ -503,11 +503,11 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 		}
 		// When the paralysis time ends, the effects are destroyed and paralyzeAllEnemies is called
 		// again.
-		EL_Singleton<EnemyContainerController>.GetInstance().paralyzeAllEnemies(1f);
+		EnemyContainerController.GetInstance().paralyzeAllEnemies(1f);
 	}
 	
 	public void resizeWeaponEffects(int katanaType, SmoothMoves.BoneAnimation characterAnimation){
-		WeaponData currentWeaponData = EL_Singleton<WeaponDataController>.GetInstance().getCurrentWeaponData(katanaType);
+		WeaponData currentWeaponData = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType);
 		string prefabPath = "Prefabs/Effects/FireSwordEffect";
 		Vector3 tmpVac = Vector3.zero;
 		// Katana 1 uses water, katana 2 uses lightning and any other value uses fire. Levels up to
@@ -551,7 +551,7 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 			
 		}
 
-		GameObject effectsPrefab = EL_Singleton<PrefabResourceLoader>.GetInstance().loadPrefabFromPath(prefabPath);
+		GameObject effectsPrefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath(prefabPath);
 		GameObject effectInstance = Instantiate(effectsPrefab) as GameObject;
 		Transform weaponBoneTrans = characterAnimation.GetBoneTransform("weapon");
 		
@@ -582,7 +582,7 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 		// The background gets a much smaller amount than the camera (0.05 against 1 per unit of
 		// multiply), in world space. Its completion callback, onCompleteShake, turns sky rotation
 		// back on and restores positions, so it must keep its name.
-		iTween.ShakePosition(EL_Singleton<BackgroundController>.GetInstance().gameObject, iTween.Hash("amount", new Vector3(0.05f*multiply, 0.05f*multiply, 0f),"islocal", false,"time",0.3f, "oncompletetarget", this.gameObject,"oncomplete", "onCompleteShake"));
+		iTween.ShakePosition(BackgroundController.GetInstance().gameObject, iTween.Hash("amount", new Vector3(0.05f*multiply, 0.05f*multiply, 0f),"islocal", false,"time",0.3f, "oncompletetarget", this.gameObject,"oncomplete", "onCompleteShake"));
 	}
 	
 	private void onCompleteShake(){
@@ -594,10 +594,10 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 		// After a shake the background is put back to this fixed local position, so any drift left
 		// by the shake is cleared. Moving the background in the scene means updating these three
 		// values too.
-		if (EL_Singleton<BackgroundController>.GetInstance().gameObject.transform.localPosition.x != -475.352f || 
-			EL_Singleton<BackgroundController>.GetInstance().gameObject.transform.localPosition.y != -568.0799f || 
-			EL_Singleton<BackgroundController>.GetInstance().gameObject.transform.localPosition.z != -799.067f ){
-			EL_Singleton<BackgroundController>.GetInstance().gameObject.transform.localPosition = new Vector3(-475.352f,-568.0799f,-799.067f);
+		if (BackgroundController.GetInstance().gameObject.transform.localPosition.x != -475.352f || 
+			BackgroundController.GetInstance().gameObject.transform.localPosition.y != -568.0799f || 
+			BackgroundController.GetInstance().gameObject.transform.localPosition.z != -799.067f ){
+			BackgroundController.GetInstance().gameObject.transform.localPosition = new Vector3(-475.352f,-568.0799f,-799.067f);
 		}
 		// The camera is also reset to (0, 0, -500) after each shake, so any other code that moves
 		// the main camera will see it snap back here.

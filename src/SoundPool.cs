@@ -44,7 +44,7 @@ public class SoundPool : EL_ObjectPool<SoundPool>
     /** prepareSE */
     public static GameObject PlaySE(string iID)
     {
-        if (!EL_Singleton<GameData>.GetInstance().getUseSE()) {
+        if (!GameData.GetInstance().getUseSE()) {
             return null;
         }
         
@@ -61,7 +61,7 @@ public class SoundPool : EL_ObjectPool<SoundPool>
     
     public static void PlayLoopSE(string iID)
     {
-        if (!EL_Singleton<GameData>.GetInstance().getUseSE()) {
+        if (!GameData.GetInstance().getUseSE()) {
             return;
         }
         
@@ -113,7 +113,7 @@ public class SoundPool : EL_ObjectPool<SoundPool>
     
     public static GameObject PlayBGM(string iID)
     {
-        if (!EL_Singleton<GameData>.GetInstance().getUseBGM()) {
+        if (!GameData.GetInstance().getUseBGM()) {
             return null;
         }
         
@@ -129,7 +129,7 @@ public class SoundPool : EL_ObjectPool<SoundPool>
     
     public static GameObject PlayBGMFromResource (string iID)
     {
-        if (!EL_Singleton<GameData>.GetInstance().getUseBGM()) {
+        if (!GameData.GetInstance().getUseBGM()) {
             return null;
         }
         

@@ -82,7 +82,7 @@ public class StageDataController : EL_Singleton<StageDataController>
             
             ENEMY_APPEARANCE_INTERVAL = GameData.currentStage.getRandomizedEncounterInterval(false);
         } else if (!isStageClear && stageTotalTime >= GameData.currentStage.stageTotalTime
-                   && !EL_Singleton<EnemyContainerController>.GetInstance().hasEnemies()
+                   && !EnemyContainerController.GetInstance().hasEnemies()
                    && 0 < GameData.currentStage.bossId
                    && fightBossState == BossStateType.NONE
         ) {
@@ -95,7 +95,7 @@ public class StageDataController : EL_Singleton<StageDataController>
             fightBossState = BossStateType.INSTANTIATED;
             StartCoroutine(waitAndDisplayBossDialog(1f)); // Display boss Dialog!!
         } else if (!isStageClear && stageTotalTime >= GameData.currentStage.stageTotalTime
-                   && !EL_Singleton<EnemyContainerController>.GetInstance().hasEnemies()
+                   && !EnemyContainerController.GetInstance().hasEnemies()
                    && null != GameData.samuraiSprite
         ) {
             isStageClear = true;
@@ -109,13 +109,13 @@ public class StageDataController : EL_Singleton<StageDataController>
     public GameObject instantiateEnemy(GameObject enemyPrefab, float initialXPos) {
         GameObject enemyObj = Instantiate(enemyPrefab) as GameObject;
         enemyObj.transform.localPosition = Camera.mainCamera.ViewportToWorldPoint(new Vector3 (initialXPos, 0.15f, 500));
-        enemyObj.transform.parent = EL_Singleton<EnemyContainerController>.GetInstance().transform;
+        enemyObj.transform.parent = EnemyContainerController.GetInstance().transform;
         
         // Enemies other than Butterfly
         ButterflyWrapper butterfly = enemyObj.GetComponent<ButterflyWrapper>();
         if (null == butterfly) {
             // WalkSmoke
-            GameObject walkSmoke = (GameObject)EL_Singleton<PrefabResourceLoader>.GetInstance().loadPrefabFromPath("Prefabs/Effects/WalkSmoke");
+            GameObject walkSmoke = (GameObject)PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/WalkSmoke");
             GameObject walkSmokePrefab = (GameObject)Instantiate(walkSmoke) as GameObject;
             walkSmokePrefab.transform.parent = enemyObj.transform;
             walkSmokePrefab.transform.localPosition = Vector3.zero;
@@ -147,7 +147,7 @@ public class StageDataController : EL_Singleton<StageDataController>
      */
     public void displayTrueNormalEnding()
     {
-        int lastStageId = EL_Singleton<GameData>.GetInstance().stageDataList.dataArray.Length;
+        int lastStageId = GameData.GetInstance().stageDataList.dataArray.Length;
         
         if (GameData.currentStageId < lastStageId) {
             GUIManager.GetMenu("Menu_GameOverAndClear").GetComponent<Menu_GameOverAndClear>().menuType = Menu_GameOverAndClear.GameOverOrClearType.STAGECLEAR;

@@ -26,7 +26,7 @@ public class WeaponListItem : MonoBehaviour
 	public void setWeaponImage (int katanatype)
 	{
 		//武器の種類を名前で表す
-		string weaponName = EL_Singleton<WeaponDataController>.GetInstance ().getWeaponName (katanatype);
+		string weaponName = WeaponDataController.GetInstance ().getWeaponName (katanatype);
 
 		// The prefab path is built from the weapon name. Instantiate below needs it to load.
 		GameObject currentWeapon = (GameObject)UnityEngine.Resources.Load ("Prefabs/ShopItems/ShopItem_" + weaponName, typeof(GameObject));
@@ -72,8 +72,8 @@ public class WeaponListItem : MonoBehaviour
 	private void getSwordImg (int katanaType)
 	{
 		//レベルによって武器のテクスチャを変化させる
-		WeaponDataList wwdl = EL_Singleton<WeaponDataController>.GetInstance ().weaponDataListList [katanaType];
-		int level = EL_Singleton<WeaponDataController>.GetInstance ().getCurrentWeaponLevel (katanaType);
+		WeaponDataList wwdl = WeaponDataController.GetInstance ().weaponDataListList [katanaType];
+		int level = WeaponDataController.GetInstance ().getCurrentWeaponLevel (katanaType);
 		// Runs before getData on every lookup.
 		wwdl.initIdArrayPosHash ();
 		WeaponData wd = wwdl.getData (level);
