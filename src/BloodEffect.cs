@@ -34,11 +34,11 @@ public class BloodEffect : MonoBehaviour {
 	private void firstScaleCompleted(){
 		
 		iTween.ScaleTo(gameObject, iTween.Hash("time", 1.0f, "scale", new Vector3(BLOOD_SECOND_SCALE, BLOOD_SECOND_SCALE, BLOOD_SECOND_SCALE),
-											   "a", (float)0.0f, "oncompletetarget", gameObject, "oncomplete", "destroyBloodEffect"));
+											   "a", 0.0f, "oncompletetarget", gameObject, "oncomplete", "destroyBloodEffect"));
 		
 		// With disappear false the splash stays visible and is not destroyed.
 		if(true == disappear) {
-			iTween.ValueTo(gameObject, iTween.Hash("time", 1.0f, "from", (float)1.0f, "to", (float)0.0f,
+			iTween.ValueTo(gameObject, iTween.Hash("time", 1.0f, "from", 1.0f, "to", 0.0f,
 												   "onupdatetarget", gameObject, "onupdate", "alphaChange", "onupdateparams", alpha));
 		}
 	}

@@ -13,10 +13,6 @@ public class ButterflyWrapper : CharacterWrapperAbstract, CharacterInterface, En
     public GameObject wrapperGameObject;
     public float flyTime = 3f;
 
-    public ButterflyWrapper()
-    {
-    }
-
     private void Start () {
         base.Start();
         // Static like the knight's and the queen's lists: only the first butterfly makes the paths.

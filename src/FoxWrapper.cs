@@ -1,13 +1,8 @@
-using System;
 using SmoothMoves;
 using UnityEngine;
 
 public class FoxWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyInterface
 {
-	public FoxWrapper()
-	{
-	}
-
 	private float cumulativeTime;
 
 	private bool stoppedForDead;
@@ -40,9 +35,9 @@ public class FoxWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyInt
 		if (triggerEvent.animationName == "dead" && triggerEvent.boneName == "head")
 		{
 			// Destroy is deferred to frame end, so the effect below still spawns.
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			GameObject original = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-			UnityEngine.Object.Instantiate(original);
+			Instantiate(original);
 		}
 	}
 

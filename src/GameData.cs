@@ -149,12 +149,11 @@ public class GameData : EL_Singleton<GameData> {
 		scoreComboList.Add(new ScoreCombo(score, combo));
 		sortScoreComboList();
 		for(int i=0; i<scoreComboList.Count; i++){
-			int id = i;
 			int scoreData = scoreComboList[i].score;
 			int comboData = scoreComboList[i].combo;
-			string scoreName = "Score_"+id;
+			string scoreName = "Score_"+i;
 			PlayerPrefs.SetInt(scoreName, scoreData);
-			string comboName = "Combo_"+id;
+			string comboName = "Combo_"+i;
 			PlayerPrefs.SetInt(comboName, comboData);
 		}
     	PlayerPrefs.Save();

@@ -15,10 +15,6 @@ public class KnightWrapper : CharacterWrapperAbstract, CharacterInterface, Enemy
     private GameObject wrapperGameObject;
     private bool stoppedForDead;
 
-    public KnightWrapper()
-    {
-    }
-		
     // Use this for initialization
     private void Start () {
         base.Start();

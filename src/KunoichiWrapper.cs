@@ -8,10 +8,6 @@ public class KunoichiWrapper : CharacterWrapperAbstract, CharacterInterface, Ene
     private float cumulativeTime;
     private float ATTACK_INTERVAL = 1f;
 
-    public KunoichiWrapper()
-    {
-    }
-		
     // Update is called once per frame
     private void Update () {
         base.Update();

@@ -185,9 +185,6 @@ public class Menu_BuyWeapon : EX2D_GUIController
         if (currentWeaponLevel <= WEAPONMAX_LEVEL)
         {
 
-		WeaponData currentWeapond = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType, currentWeaponLevel);
-
-
 		weaponListItemList[currentWeaponLevel].buyButton.gameObject.SetActive(false);
         weaponListItemList[currentWeaponLevel].gameObject.SetActive(true);
 
@@ -215,8 +212,6 @@ public class Menu_BuyWeapon : EX2D_GUIController
 			GameObject item = Instantiate(weaponListItemTemplate) as GameObject;
 
             int currentWeaponLevelCorrect = i + 1;
-
-            WeaponData currentWeapond = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType, currentWeaponLevelCorrect);
 
             ItemShopItem shopItem = item.GetComponent<ItemShopItem>();
 

@@ -13,8 +13,8 @@ public class Menu_Control : EX2D_GUIController
 	public override void Open(string animationName)
 	{
 		base.Open(animationName);
-		(GUIManager.GetGameUI()).GetComponent<GameMainUiController>().ControllerEnabled = false;
-		(GUIManager.GetMenu("Menu_Help")).GetComponent<Menu_Help>().ControllerEnabled = false;
+		GUIManager.GetGameUI().ControllerEnabled = false;
+		GUIManager.GetMenu("Menu_Help").GetComponent<Menu_Help>().ControllerEnabled = false;
 
 		// Entries other than the selected type are hidden by index, so helpArray order must match
 		// HelpType values; others are not re-enabled here.
@@ -75,7 +75,7 @@ public class Menu_Control : EX2D_GUIController
 	{
 		// Re-enables the game overlay that Open disabled.
 		base.OnClosed();
-		(GUIManager.GetGameUI()).GetComponent<GameMainUiController>().ControllerEnabled = true;
+		GUIManager.GetGameUI().ControllerEnabled = true;
 	}
 	
 	protected override void OnUpdateSub()

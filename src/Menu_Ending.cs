@@ -19,7 +19,7 @@ public class Menu_Ending : EX2D_GUIController
 	public override void Open(string animationName)
 	{
 		base.Open(animationName);
-		(GUIManager.GetGameUI()).GetComponent<GameMainUiController>().ControllerEnabled = false;
+		GUIManager.GetGameUI().ControllerEnabled = false;
 
 		activateEnding();
         // Game objects are unloaded after 1.5 s, once the ending covers the screen.
@@ -126,7 +126,7 @@ public class Menu_Ending : EX2D_GUIController
 	public override void OnClosed()
 	{
 		base.OnClosed();
-		(GUIManager.GetGameUI()).GetComponent<GameMainUiController>().ControllerEnabled = true;
+		GUIManager.GetGameUI().ControllerEnabled = true;
 	}
 	
 	protected override void OnUpdateSub()
@@ -180,13 +180,13 @@ public class Menu_Ending : EX2D_GUIController
 			if(this.currentEndingType == endingType.deadEnd){
 				ControllerEnabled = false;
 
-				(GUIManager.GetMenu("Menu_GameOverAndClear")).GetComponent<Menu_GameOverAndClear>().menuType = Menu_GameOverAndClear.GameOverOrClearType.GAMEOVER;
+				GUIManager.GetMenu("Menu_GameOverAndClear").GetComponent<Menu_GameOverAndClear>().menuType = Menu_GameOverAndClear.GameOverOrClearType.GAMEOVER;
 				GUIManager.Open("Menu_GameOverAndClear", "None");
 
 			}else{
 				ControllerEnabled = false;
 
-				(GUIManager.GetMenu("Menu_GameOverAndClear")).GetComponent<Menu_GameOverAndClear>().menuType = Menu_GameOverAndClear.GameOverOrClearType.GAMEOVER;
+				GUIManager.GetMenu("Menu_GameOverAndClear").GetComponent<Menu_GameOverAndClear>().menuType = Menu_GameOverAndClear.GameOverOrClearType.GAMEOVER;
 				GUIManager.Open("Menu_GameOverAndClear", "None");
 			}
 		}

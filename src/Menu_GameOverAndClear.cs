@@ -44,7 +44,7 @@ public class Menu_GameOverAndClear : EX2D_GUIController{
 	  button.gameObject.SetActiveRecursively(false);
 	  twitterButton.gameObject.SetActiveRecursively(false);
 	  // Game input stays off while this menu is up; OnClosed turns it back on.
-	  GUIManager.GetGameUI().GetComponent<GameMainUiController>().ControllerEnabled = false;
+	  GUIManager.GetGameUI().ControllerEnabled = false;
 	  StartCoroutine(destroyAllGameMainObjects(1.5f));
    }
 	
@@ -89,7 +89,7 @@ public class Menu_GameOverAndClear : EX2D_GUIController{
 	   killedText.text = ""+GameData.totalkill;
 	   // The bounty is read from the in-game money label, so that label must hold a plain integer
 	   // or Convert.ToInt32 below throws.
-	   bountyText.text = GUIManager.GetGameUI().GetComponent<GameMainUiController>().moneyText.text;
+	   bountyText.text = GUIManager.GetGameUI().moneyText.text;
 	  
 	  // The clear bonus is added to saved money here, once each time the strings are assigned, and
 	  // only for a stage clear that has a current stage.
@@ -147,7 +147,7 @@ public class Menu_GameOverAndClear : EX2D_GUIController{
 		base.OnClosed();
 		// Pairs with the disable in Open so game input resumes only after the close animation
 		// ends.
-		GUIManager.GetGameUI().GetComponent<GameMainUiController>().ControllerEnabled = true;
+		GUIManager.GetGameUI().ControllerEnabled = true;
 	}
 
 	override protected void OnUpdateSub()

@@ -20,7 +20,7 @@ public class Menu_Help : EX2D_GUIController {
   {
 	  base.Open(animationName);
 	   // Game input is off while help is open; OnClosed turns it back on.
-	   GUIManager.GetGameUI().GetComponent<GameMainUiController>().ControllerEnabled = false;
+	   GUIManager.GetGameUI().ControllerEnabled = false;
 	}
 	
 	public override void Close(string animationName)
@@ -62,7 +62,7 @@ public class Menu_Help : EX2D_GUIController {
 	
 	override public void OnClosed(){
 		base.OnClosed();
-		GUIManager.GetGameUI().GetComponent<GameMainUiController>().ControllerEnabled = true;
+		GUIManager.GetGameUI().ControllerEnabled = true;
 	}
 
 	override protected void OnUpdateSub()

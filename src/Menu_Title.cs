@@ -14,7 +14,7 @@ public class Menu_Title : EX2D_GUIController {
 		// メインGUIの非アクティブ化
 		base.Open(animationName);
 		GameManager.SetCurrentMode (GameManager.Mode.Menu);
-		GUIManager.GetGameUI().GetComponent<GameMainUiController>().gameObject.SetActiveRecursively(false);
+		GUIManager.GetGameUI().gameObject.SetActiveRecursively(false);
 		
 		// The particle object is created once per open and destroyed in OnClosed, so the null
 		// check stops a second copy if Open runs again before closing.
@@ -106,7 +106,7 @@ public class Menu_Title : EX2D_GUIController {
 			GameManager.SetCurrentMode(GameManager.Mode.Game);
 
 			GUIManager.GetGameUI().ControllerEnabled = true;
-			GUIManager.GetGameUI().GetComponent<GameMainUiController>().gameObject.SetActiveRecursively(true);
+			GUIManager.GetGameUI().gameObject.SetActiveRecursively(true);
 			// The help popup pauses the game after it opens, so a run always starts paused until
 			// its Start button is pressed.
 			GUIManager.OpenPopup("Popup_Help", "None");

@@ -18,9 +18,6 @@ public class MessageData {
 	public const int MAX_X_COUNT = 20;
 	public const int MAX_Y_COUNT = 3;
 	
-	public MessageData(){
-	}
-	
 	public void printData(){
 		Debug.Log ( "[MessageData] id: " + id + ", x: " + x + ", y: " + y + ", type: " + type + ", text: " + text );
 	}

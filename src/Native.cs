@@ -135,7 +135,7 @@ public static class Native
         bool ret = true;
         AndroidJavaClass jo = new AndroidJavaClass(Property.BundleIdentifier + ".AppHelper");
         if (jo != null) {
-            string result = jo.CallStatic<string> ("getScreenLockMode");;
+            string result = jo.CallStatic<string> ("getScreenLockMode");
             // Only the exact string "true" counts as on; any other string gives false.
             ret = result.Equals("true");
         }

@@ -8,10 +8,6 @@ public class OniWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyInt
     private float cumulativeTime;
     private float ATTACK_INTERVAL = 1f;
 
-    public OniWrapper()
-    {
-    }
-		
     // Update is called once per frame
     private void Update () {
         base.Update();

@@ -6,10 +6,6 @@ public class PonyWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyIn
     private float cumulativeTime;
     private bool stoppedForDead;
 
-    public PonyWrapper()
-    {
-    }
-		
     // Update is called once per frame
     private void Update () {
         base.Update();

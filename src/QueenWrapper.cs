@@ -19,10 +19,6 @@ public class QueenWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyI
     // EnemyPrefab
     public string[] enemyPrefabName;
 
-    public QueenWrapper()
-    {
-    }
-
     // Use this for initialization
     private void Start () {
         base.Start();

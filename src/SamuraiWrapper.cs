@@ -9,13 +9,9 @@ public class SamuraiWrapper : CharacterWrapperAbstract {
 		
     private int katanaType;
     private WeaponData currentWeaponData;
-    public SamuraiWrapper.GameOverDelegate gameOverDelegate;
+    public GameOverDelegate gameOverDelegate;
     private int mutekiFlag;
     private GameObject swordEffectObject;
-
-    public SamuraiWrapper()
-    {
-    }
 
     public delegate void GameOverDelegate();
 

@@ -5,10 +5,6 @@ public class ShinobiWrapper : CharacterWrapperAbstract, CharacterInterface, Enem
     private float cumulativeTime;
     private float ATTACK_INTERVAL = 1f;
 
-    public ShinobiWrapper()
-    {
-    }
-
     // Update is called once per frame
     private void Update () {
         base.Update();

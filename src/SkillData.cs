@@ -11,10 +11,6 @@ public class SkillData {
 	public string name;
 	public int attack;
 	
-	public SkillData(){
-	
-	}
-	
 	public void printData(){
 		Debug.Log ( "[SkillData] id: " + id  + ", activationCost: " + activationCost + ", name: " + name  + ", attack: " + attack 
 		);

@@ -425,7 +425,7 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 		int incHp = weapon.getSkillData().attack;
 		CharacterStatus samuraiStatus = GameData.samuraiSprite.characterStatus;
 		int nowHp = samuraiStatus.hp;
-		int katanaType = mainCharacter.GetComponent<SamuraiWrapper>().getCurrentKatana();;
+		int katanaType = mainCharacter.GetComponent<SamuraiWrapper>().getCurrentKatana();
 		// The new HP is capped at the current katana's maximum. For example, with 80 HP, a skill
 		// attack of 30 and a maximum of 100, HP becomes 100, not 110.
 		if (nowHp + incHp <= WeaponDataController.GetInstance().getMaxHpOnWeapon(katanaType)){

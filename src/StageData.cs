@@ -35,9 +35,6 @@ public class StageData {
 	public List<float> enemyEncountList = new List<float>();
 	public List<int> attrEnemTimeList = new List<int>();
 	
-	public StageData(){
-	}
-
 	/// <summary>
 	/// Weighted pick over the three slots. Weights 2,3,5 give rnd in 0..9; 0-1 picks slot 0, 2-4
 	/// slot 1, 5-9 slot 2. Zero total weight makes Random.Range return 0, which still falls through

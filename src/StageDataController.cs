@@ -115,10 +115,10 @@ public class StageDataController : EL_Singleton<StageDataController>
         ButterflyWrapper butterfly = enemyObj.GetComponent<ButterflyWrapper>();
         if (null == butterfly) {
             // WalkSmoke
-            GameObject walkSmoke = (GameObject)PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/WalkSmoke");
-            GameObject walkSmokePrefab = (GameObject)Instantiate(walkSmoke) as GameObject;
-            walkSmokePrefab.transform.parent = enemyObj.transform;
-            walkSmokePrefab.transform.localPosition = Vector3.zero;
+            GameObject walkSmokePrefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/WalkSmoke");
+            GameObject walkSmoke = Instantiate(walkSmokePrefab) as GameObject;
+            walkSmoke.transform.parent = enemyObj.transform;
+            walkSmoke.transform.localPosition = Vector3.zero;
         }
         
         return enemyObj;

@@ -15,10 +15,6 @@ public class WeaponCollisionController {
     public const int KATANA_FIRSTFORM_MAXLEVEL = 5;
     public const int KATANA_SECONDFORM_MAXLEVEL = 15;
 
-    public WeaponCollisionController()
-    {
-    }
-		
     public static void setCollisionSize(int katanaType, BoxCollider weaponCollider) {
         WeaponData weaponData = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType);
         // Any type other than water or lightning gets the fire box.

@@ -18,9 +18,6 @@ public class WeaponData {
 	public int cost;
 	public int skillId;
 	
-	public WeaponData(){
-	}
-	
 	/// <summary>
 	/// Needs GameData's skill list already initialised for skillId.
 	/// </summary>

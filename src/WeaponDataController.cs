@@ -21,9 +21,6 @@ public class WeaponDataController : EL_Singleton<WeaponDataController> {
 	
 	public WeaponDataList[] weaponDataListList;
 	
-	public WeaponDataController(){
-	}
-	
 	protected override void Initialize () {
 	}
 	
