@@ -103,7 +103,7 @@ public class GameData : EL_Singleton<GameData> {
     }
 
 	public void setWeaponDataLevel(int weaponType, int level){
-		PlayerPrefs.SetInt("WeaponLvl_"+weaponType, level);
+		PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_PREFIX+weaponType, level);
     	PlayerPrefs.Save();
 	}
 	
@@ -119,27 +119,27 @@ public class GameData : EL_Singleton<GameData> {
 	public bool getUseSE()
 	{
 		// Only a stored 1 counts as on; any other value is off, and a missing key defaults to on.
-		int val = PlayerPrefs.GetInt("UseSE", 1);
+		int val = PlayerPrefs.GetInt(USESE, 1);
 		if(1 == val){
 			return true;
 		}
 		return false;
 	}
 	public void setUseSE(int use){
-		PlayerPrefs.SetInt("UseSE", use);
+		PlayerPrefs.SetInt(USESE, use);
     	PlayerPrefs.Save();
 	}
 	
 	public bool getUseBGM()
 	{
-		int val = PlayerPrefs.GetInt("UseBGM", 1);
+		int val = PlayerPrefs.GetInt(USEBGM, 1);
 		if(1 == val){
 			return true;
 		}
 		return false;
 	}
 	public void setUseBGM(int use){
-		PlayerPrefs.SetInt("UseBGM", use);
+		PlayerPrefs.SetInt(USEBGM, use);
     	PlayerPrefs.Save();
 	}
 	/// <summary>

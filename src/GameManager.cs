@@ -38,9 +38,9 @@ public class GameManager : EL_Singleton<GameManager>
 
 		currentMode = Mode.Menu;
 		GUIManager.GetMenu ("Menu_Title").Open("None");
-		// Shop items 1 and 2 are bought on every start, before any player input.
-		GUIManager.GetMenu ("Menu_Shop").GetComponent<Menu_Shop>().buyButtonAction(1);
-		GUIManager.GetMenu ("Menu_Shop").GetComponent<Menu_Shop>().buyButtonAction(2);
+		// The water and lightning swords are bought on every start, before any player input.
+		GUIManager.GetMenu ("Menu_Shop").GetComponent<Menu_Shop>().buyButtonAction(WeaponCollisionController.KATANATYPE_WATER);
+		GUIManager.GetMenu ("Menu_Shop").GetComponent<Menu_Shop>().buyButtonAction(WeaponCollisionController.KATANATYPE_LIGHTENING);
 	}
 
 	void Update()

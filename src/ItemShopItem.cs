@@ -65,26 +65,26 @@ public class ItemShopItem : MonoBehaviour {
         wpnDataList.initIdArrayPosHash();
 		WeaponData wpndata = wpnDataList.getData(level);
 		
-		if(wpndata.level < 5){
+		if(wpndata.level < WeaponCollisionController.KATANA_FIRSTFORM_MAXLEVEL){
 			switch(katanaType){
-				case 0 : setWeaponImg("firesword_s"); break;
+				case WeaponCollisionController.KATANATYPE_FIRE : setWeaponImg("firesword_s"); break;
 				// Type 2 uses "katana" in the small tier but the lightening sprites at higher
 				// tiers.
-				case 2 : setWeaponImg("katana"); break;
-				case 1 : setWeaponImg("watersword_s"); break;
+				case WeaponCollisionController.KATANATYPE_LIGHTENING : setWeaponImg("katana"); break;
+				case WeaponCollisionController.KATANATYPE_WATER : setWeaponImg("watersword_s"); break;
 			}
 
-		}else if(wpndata.level < 15){
+		}else if(wpndata.level < WeaponCollisionController.KATANA_SECONDFORM_MAXLEVEL){
 			switch(katanaType){
-			case 0 : setWeaponImg("firesword_m"); break;
-			case 2 : setWeaponImg("lightening_m"); break;
-			case 1 : setWeaponImg("watersword_m"); break;
+			case WeaponCollisionController.KATANATYPE_FIRE : setWeaponImg("firesword_m"); break;
+			case WeaponCollisionController.KATANATYPE_LIGHTENING : setWeaponImg("lightening_m"); break;
+			case WeaponCollisionController.KATANATYPE_WATER : setWeaponImg("watersword_m"); break;
 			}
 		}else{
 			switch(katanaType){
-			case 0 : setWeaponImg("firesword_l"); break;
-			case 2 : setWeaponImg("lightening_l"); break;
-			case 1 : setWeaponImg("watersword_l"); break;
+			case WeaponCollisionController.KATANATYPE_FIRE : setWeaponImg("firesword_l"); break;
+			case WeaponCollisionController.KATANATYPE_LIGHTENING : setWeaponImg("lightening_l"); break;
+			case WeaponCollisionController.KATANATYPE_WATER : setWeaponImg("watersword_l"); break;
 			}
 		}
 	}

@@ -164,9 +164,7 @@ public class Menu_BuyWeapon : EX2D_GUIController
 		int nextWeaponLevel = Mathf.Clamp(currentWeaponLevel + 1, 1, WEAPONMAX_LEVEL);
 
 		switch(buttonWeaponType){
-            // Fire builds its key from the type constant while the other types use named key
-            // constants.
-            case WeaponCollisionController.KATANATYPE_FIRE: PlayerPrefs.SetInt("WeaponLvl_" + WeaponCollisionController.KATANATYPE_FIRE, nextWeaponLevel); break;
+            case WeaponCollisionController.KATANATYPE_FIRE: PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_FIRE, nextWeaponLevel); break;
 			case WeaponCollisionController.KATANATYPE_WATER: PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_WATER, nextWeaponLevel); break;
 			case WeaponCollisionController.KATANATYPE_LIGHTENING: PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_LIGHTENING, nextWeaponLevel); break;
 		}

@@ -136,7 +136,7 @@ public class Menu_Shop : EX2D_GUIController {
 			ItemShop.requestPurchase("gold"+tokens[1]);
 		}
 		else if(tokens[0].Contains("ButtonAdRemover")){
-			ItemShop.requestPurchase("adsremover");
+			ItemShop.requestPurchase(ItemShop.ITEM_ID_ADSREMOVER);
 		}
 		else if(tokens[0].Contains("BuyButton")){
 		  	GUIManager.GetMenu("Menu_BuyWeapon").GetComponent<Menu_BuyWeapon>().katanaType = buttonWeaponType;
@@ -278,13 +278,13 @@ public class Menu_Shop : EX2D_GUIController {
 			
 			weaponListItemObj.transform.parent = weaponListContainer.transform;
 			// Weapon rows come after the four shop rows: weapon 0 at y -800, weapon 1 at y -1000.
-			weaponListItemObj.transform.localPosition = new Vector3(0,-1*WEAPONLISTITEM_HEIGHT*(i+4),0);
+			weaponListItemObj.transform.localPosition = new Vector3(0,-1*WEAPONLISTITEM_HEIGHT*(i+SHOPITEM_NUM),0);
 			weaponListItemObj.transform.localScale = Vector3.one;
 			
 			int buyOrUpgradeValue = 	setButtonNames(weaponListItemObj,i);
-			if(buyOrUpgradeValue == 0){
+			if(buyOrUpgradeValue == BUTTONTYPE_BUY){
 				// For an unowned weapon the shown price is taken as the buy price at level 2.
-				int buyPrice = WeaponDataController.GetInstance().getWeaponPrice(i,0,2);
+				int buyPrice = WeaponDataController.GetInstance().getWeaponPrice(i,BUTTONTYPE_BUY,2);
 				weaponListItemObj.GetComponent<WeaponListItem>().priceValue.text = ""+buyPrice;
 			}
 
@@ -311,8 +311,8 @@ public class Menu_Shop : EX2D_GUIController {
 	}
 	
 	/// <summary>
-	/// Names the row's button Buy or Upgrade by ownership and returns 0 for buy or 1 for upgrade,
-	/// the same values as BUTTONTYPE_BUY and BUTTONTYPE_UPGRADE.
+	/// Names the row's button Buy or Upgrade by ownership and returns BUTTONTYPE_BUY or
+	/// BUTTONTYPE_UPGRADE to match.
 	/// </summary>
 	public int setButtonNames(GameObject weaponListItem, int katanaType){
 		bool isBuyed = WeaponDataController.GetInstance().hasWeapon(katanaType);
@@ -327,14 +327,14 @@ public class Menu_Shop : EX2D_GUIController {
 			weaponListItem.GetComponent<WeaponListItem>().buyButton.gameObject.SetActiveRecursively(true);
 		}			
 		
-		int buyOrUpgradeValue = 1;
+		int buyOrUpgradeValue = BUTTONTYPE_UPGRADE;
 		if(isBuyed){
 			weaponListItem.GetComponent<WeaponListItem>().buyButton.name = "UpgradeButton_"+katanaType;
 			weaponListItem.GetComponent<WeaponListItem>().changeBuy2Upgrade();
 		}
 		else{
 			weaponListItem.GetComponent<WeaponListItem>().buyButton.name = "BuyButton_"+katanaType;
-			buyOrUpgradeValue = 0;
+			buyOrUpgradeValue = BUTTONTYPE_BUY;
 		}
 		weaponListItem.GetComponent<WeaponListItem>().buyButton.GetComponent<EX2D_Button>().CallBackClass = this.gameObject;
 
@@ -375,7 +375,7 @@ public class Menu_Shop : EX2D_GUIController {
 			
 		switch(buttonWeaponType){
 
-		case 1:
+		case WeaponCollisionController.KATANATYPE_WATER:
 			// Buying only writes level 1 when no level is stored yet (the -1 default), so an owned
 			// weapon's level is never reset. Weapon 0 has no case here.
 			if(PlayerPrefs.GetInt(WeaponDataController.WEAPONLEVEL_WATER,-1) < 0 ){
@@ -385,7 +385,7 @@ public class Menu_Shop : EX2D_GUIController {
 			
 			break;
 
-		case 2:
+		case WeaponCollisionController.KATANATYPE_LIGHTENING:
 			if(PlayerPrefs.GetInt(WeaponDataController.WEAPONLEVEL_LIGHTENING,-1) < 0 ){
 				PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_LIGHTENING,1);
 				PlayerPrefs.Save();
@@ -407,13 +407,13 @@ public class Menu_Shop : EX2D_GUIController {
 		int weaponUpgradeLevel = Mathf.Clamp(currentWeaponLevel+1,1,WEAPONMAX_LEVEL);
 		
 		switch(buttonWeaponType){
-		case 0:
-			PlayerPrefs.SetInt("WeaponLvl_"+0,weaponUpgradeLevel);
+		case WeaponCollisionController.KATANATYPE_FIRE:
+			PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_FIRE,weaponUpgradeLevel);
 			break;
-		case 1:
+		case WeaponCollisionController.KATANATYPE_WATER:
 			PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_WATER,weaponUpgradeLevel);
 			break;
-		case 2:
+		case WeaponCollisionController.KATANATYPE_LIGHTENING:
 			PlayerPrefs.SetInt(WeaponDataController.WEAPONLEVEL_LIGHTENING,weaponUpgradeLevel);
 			break;
 		}

@@ -77,41 +77,41 @@ public class SamuraiWrapper : CharacterWrapperAbstract {
     private void getKatanaTextureByLevel(int katanaType) {
         WeaponData currentWeaponData = WeaponDataController.GetInstance().getCurrentWeaponData(katanaType);
 
-        if (currentWeaponData.level < 5) { //0-4
+        if (currentWeaponData.level < WeaponCollisionController.KATANA_FIRSTFORM_MAXLEVEL) { //0-4
             switch (katanaType) {
-            case 0 :
+            case WeaponCollisionController.KATANATYPE_FIRE :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[0]);
                 break;
-            case 2 :
+            case WeaponCollisionController.KATANATYPE_LIGHTENING :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[3]);
                 break;
-            case 1 :
+            case WeaponCollisionController.KATANATYPE_WATER :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[6]);
                 break;
             }
         }
-        else if (currentWeaponData.level < 15) { //5-14
+        else if (currentWeaponData.level < WeaponCollisionController.KATANA_SECONDFORM_MAXLEVEL) { //5-14
             switch (katanaType) {
-            case 0 :
+            case WeaponCollisionController.KATANATYPE_FIRE :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[1]);
                 break;
-            case 2 :
+            case WeaponCollisionController.KATANATYPE_LIGHTENING :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[4]);
                 break;
-            case 1 :
+            case WeaponCollisionController.KATANATYPE_WATER :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[7]);
                 break;
             }
         }
         else {
             switch (katanaType) {
-            case 0 :
+            case WeaponCollisionController.KATANATYPE_FIRE :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[2]);
                 break;
-            case 2 :
+            case WeaponCollisionController.KATANATYPE_LIGHTENING :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[5]);
                 break;
-            case 1 :
+            case WeaponCollisionController.KATANATYPE_WATER :
                 this.characterAnimation.ReplaceBoneTexture("weapon", this.textureSearchReplaceList[8]);
                 break;
             }
@@ -299,9 +299,9 @@ public class SamuraiWrapper : CharacterWrapperAbstract {
         int type = getCurrentKatana();
         // Every type other than 0 or 1 reports LIGHTENING.
         switch (type) {
-        case 0 :
+        case WeaponCollisionController.KATANATYPE_FIRE :
             return WeaponData.AttrType.FIRE;
-        case 1 :
+        case WeaponCollisionController.KATANATYPE_WATER :
             return WeaponData.AttrType.WATER;
         default :
             return WeaponData.AttrType.LIGHTENING;

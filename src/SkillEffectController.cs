@@ -401,15 +401,15 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 	
 	public void healingSpecial01Effect(GameObject mainCharacter){
 		this.animateCharacter();
-		StartCoroutine(instantiateHealingEffect(SkillEffect.HEAL01, 5, mainCharacter));
+		StartCoroutine(instantiateHealingEffect(SkillEffect.HEAL01, EFFECTTYPE_HEAL, mainCharacter));
 	}
 	public void healingSpecial02Effect(GameObject mainCharacter){
 		this.animateCharacter();
-		StartCoroutine(instantiateHealingEffect(SkillEffect.HEAL03, 5, mainCharacter));
+		StartCoroutine(instantiateHealingEffect(SkillEffect.HEAL03, EFFECTTYPE_HEAL, mainCharacter));
 	}
 	public void healingSpecial03Effect(GameObject mainCharacter){
 		this.animateCharacter();
-		StartCoroutine(instantiateHealingEffect(SkillEffect.HEAL03, 5, mainCharacter));
+		StartCoroutine(instantiateHealingEffect(SkillEffect.HEAL03, EFFECTTYPE_HEAL, mainCharacter));
 	}
 	
 	IEnumerator instantiateHealingEffect(SkillEffect skill, int type, GameObject mainCharacter){
@@ -451,17 +451,17 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 	
 	public void paralyzeSpecial01Effect(GameObject mainCharacter){
 		this.animateCharacter();
-		StartCoroutine(instantiateParalyzeEffect(SkillEffect.PARALYZE01, 6, mainCharacter));
+		StartCoroutine(instantiateParalyzeEffect(SkillEffect.PARALYZE01, EFFECTTYPE_PARALYZE, mainCharacter));
 	}
 	
 	public void paralyzeSpecial02Effect(GameObject mainCharacter){
 		this.animateCharacter();
-		StartCoroutine(instantiateParalyzeEffect(SkillEffect.PARALYZE02, 6, mainCharacter));
+		StartCoroutine(instantiateParalyzeEffect(SkillEffect.PARALYZE02, EFFECTTYPE_PARALYZE, mainCharacter));
 	}
 	
 	public void paralyzeSpecial03Effect(GameObject mainCharacter){
 		this.animateCharacter();
-		StartCoroutine(instantiateParalyzeEffect(SkillEffect.PARALYZE03, 6, mainCharacter));
+		StartCoroutine(instantiateParalyzeEffect(SkillEffect.PARALYZE03, EFFECTTYPE_PARALYZE, mainCharacter));
 	}
 	
 	IEnumerator instantiateParalyzeEffect(SkillEffect skill, int type, GameObject mainCharacter){
@@ -513,11 +513,11 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 		// Katana 1 uses water, katana 2 uses lightning and any other value uses fire. Levels up to
 		// 5, up to 15 and above 15 choose the tier, and each tier sets its own offset on the
 		// weapon bone.
-		if (katanaType == 1){
-			if (currentWeaponData.level <= 5){
+		if (katanaType == WeaponCollisionController.KATANATYPE_WATER){
+			if (currentWeaponData.level <= WeaponCollisionController.KATANA_FIRSTFORM_MAXLEVEL){
 				prefabPath = "Prefabs/Effects/WaterSwordEffect";
 				tmpVac = new Vector3(0, 60, 0);
-			}else if (currentWeaponData.level <= 15){
+			}else if (currentWeaponData.level <= WeaponCollisionController.KATANA_SECONDFORM_MAXLEVEL){
 				prefabPath = "Prefabs/Effects/WaterSwordEffect2";
 				tmpVac = new Vector3(0, 60, 0);
 			}else{
@@ -525,11 +525,11 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 				tmpVac = new Vector3(0, 75, 0);
 			}	
 				
-		}else if (katanaType == 2){
-			if (currentWeaponData.level <= 5){
+		}else if (katanaType == WeaponCollisionController.KATANATYPE_LIGHTENING){
+			if (currentWeaponData.level <= WeaponCollisionController.KATANA_FIRSTFORM_MAXLEVEL){
 				prefabPath = "Prefabs/Effects/LighteningSwordEffect";
 				tmpVac = new Vector3(0, 60, 0);
-			}else if (currentWeaponData.level <= 15){
+			}else if (currentWeaponData.level <= WeaponCollisionController.KATANA_SECONDFORM_MAXLEVEL){
 				prefabPath = "Prefabs/Effects/LighteningSwordEffect2";
 				tmpVac = new Vector3(0, 70, 0);
 			}else{
@@ -538,10 +538,10 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 			}	
 			
 		}else{
-			if (currentWeaponData.level <= 5){
+			if (currentWeaponData.level <= WeaponCollisionController.KATANA_FIRSTFORM_MAXLEVEL){
 				prefabPath = "Prefabs/Effects/FireSwordEffect";
 				tmpVac = new Vector3(0, 60, 0);
-			}else if (currentWeaponData.level <= 15){
+			}else if (currentWeaponData.level <= WeaponCollisionController.KATANA_SECONDFORM_MAXLEVEL){
 				prefabPath = "Prefabs/Effects/FireSwordEffect2";
 				tmpVac = new Vector3(0, 70, 0);
 			}else{

@@ -108,7 +108,7 @@ public class StageDataController : EL_Singleton<StageDataController>
     
     public GameObject instantiateEnemy(GameObject enemyPrefab, float initialXPos) {
         GameObject enemyObj = Instantiate(enemyPrefab) as GameObject;
-        enemyObj.transform.localPosition = Camera.mainCamera.ViewportToWorldPoint(new Vector3 (initialXPos, 0.15f, 500));
+        enemyObj.transform.localPosition = Camera.mainCamera.ViewportToWorldPoint(new Vector3 (initialXPos, GameManager.ENEMY_Y_POS, GameManager.ORIGIN_Z_POS));
         enemyObj.transform.parent = EnemyContainerController.GetInstance().transform;
         
         // Enemies other than Butterfly

@@ -8,10 +8,6 @@ public class WeaponCollisionController {
     public const int KATANATYPE_FIRE = 0;
     public const int KATANATYPE_WATER = 1;
     public const int KATANATYPE_LIGHTENING = 2;
-    /// <summary>
-    /// The first-form checks below compare against a literal 5 as well as this constant, so change
-    /// both together.
-    /// </summary>
     public const int KATANA_FIRSTFORM_MAXLEVEL = 5;
     public const int KATANA_SECONDFORM_MAXLEVEL = 15;
 
@@ -34,7 +30,7 @@ public class WeaponCollisionController {
     private static void setWaterSize (BoxCollider weaponCollider, WeaponData weaponData) {
         // For example, water at level 7 uses center (-20, 60) and size 80×100, spanning x −60 to
         // 20 and y 10 to 110.
-        if (weaponData.level < 5) { //0-4
+        if (weaponData.level < KATANA_FIRSTFORM_MAXLEVEL) { //0-4
             weaponCollider.center = new Vector3(-20f,60f,0f);
             weaponCollider.size = new Vector3(60f,80f,0f);
         }
@@ -49,7 +45,7 @@ public class WeaponCollisionController {
     }
 		
     private static void setLighteningSize (BoxCollider weaponCollider, WeaponData weaponData) {
-        if (weaponData.level < 5) { //0-4
+        if (weaponData.level < KATANA_FIRSTFORM_MAXLEVEL) { //0-4
             weaponCollider.center = new Vector3(-20f,55f,0f);
             weaponCollider.size = new Vector3(60f,90f,0f);
         }
@@ -65,7 +61,7 @@ public class WeaponCollisionController {
 		
     private static void setFireSize (BoxCollider weaponCollider, WeaponData weaponData) {
         // Fire and water share the same first-form box.
-        if (weaponData.level < 5) { //0-4
+        if (weaponData.level < KATANA_FIRSTFORM_MAXLEVEL) { //0-4
             weaponCollider.center = new Vector3(-20f,60f,0f);
             weaponCollider.size = new Vector3(60f,80f,0f);
         }

@@ -78,47 +78,47 @@ public class WeaponListItem : MonoBehaviour
 		wwdl.initIdArrayPosHash ();
 		WeaponData wd = wwdl.getData (level);
 
-		if (wd.level < 5) {
+		if (wd.level < WeaponCollisionController.KATANA_FIRSTFORM_MAXLEVEL) {
 			switch (katanaType) {
-			case 0:
+			case WeaponCollisionController.KATANATYPE_FIRE:
 				//FireSword
 				setSwordImg ("firesword_s");
 				break;
-			case 2:
+			case WeaponCollisionController.KATANATYPE_LIGHTENING:
 				//LightningSword
 				setSwordImg ("katana");
 				break;
-			case 1:
+			case WeaponCollisionController.KATANATYPE_WATER:
 				//WaterSword
 				setSwordImg ("watersword_s");
 				break;
 			}
-		} else if (wd.level < 15) {
+		} else if (wd.level < WeaponCollisionController.KATANA_SECONDFORM_MAXLEVEL) {
 			switch (katanaType) {
-			case 0:
+			case WeaponCollisionController.KATANATYPE_FIRE:
 				//FireSword
 				setSwordImg ("firesword_m");
 				break;
-			case 2:
+			case WeaponCollisionController.KATANATYPE_LIGHTENING:
 				//LightningSword
 				setSwordImg ("lightening_m");
 				break;
-			case 1:
+			case WeaponCollisionController.KATANATYPE_WATER:
 				//WaterSword
 				setSwordImg ("watersword_m");
 				break;
 			}
 		} else {
 			switch (katanaType) {
-			case 0:
+			case WeaponCollisionController.KATANATYPE_FIRE:
 				//FireSword
 				setSwordImg ("firesword_l");
 				break;
-			case 2:
+			case WeaponCollisionController.KATANATYPE_LIGHTENING:
 				//LightningSword
 				setSwordImg ("lightening_l");
 				break;
-			case 1:
+			case WeaponCollisionController.KATANATYPE_WATER:
 				//WaterSword
 				setSwordImg ("watersword_l");
 				break;
