@@ -44,8 +44,8 @@ public class ButterflyWrapper : CharacterWrapperAbstract, CharacterInterface, En
 
     public override void dead () {
         Destroy(this.wrapperGameObject);
-        GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-        Instantiate(instance);
+        GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+        Instantiate(prefab);
     }
 
     private void flownPast () {

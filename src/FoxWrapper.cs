@@ -36,8 +36,8 @@ public class FoxWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyInt
 		{
 			// Destroy is deferred to frame end, so the effect below still spawns.
 			Destroy(gameObject);
-			GameObject original = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-			Instantiate(original);
+			GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+			Instantiate(prefab);
 		}
 	}
 

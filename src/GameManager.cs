@@ -212,8 +212,8 @@ public class GameManager : EL_Singleton<GameManager>
 	{
 		GameData.earnedMoney = 0;
 		GUIManager.GetGameUI().updateMoneyText(0);
-		int nowAttackPower = WeaponDataController.GetInstance().loadInGameWeaponHp(GameData.samuraiSprite.getCurrentKatana());
-		GUIManager.GetGameUI ().updateHpText (nowAttackPower);
+		int nowHp = WeaponDataController.GetInstance().loadInGameWeaponHp(GameData.samuraiSprite.getCurrentKatana());
+		GUIManager.GetGameUI ().updateHpText (nowHp);
 		GameData.comboNum = 0;
 		GameData.maxCombo = 0;
 		GameData.spGauge = 0;

@@ -52,8 +52,8 @@ public class KnightWrapper : CharacterWrapperAbstract, CharacterInterface, Enemy
         stoppedForDead = true;
         StageDataController.GetInstance().fightBossState = StageDataController.BossStateType.DESTROYED;
         Destroy(this.gameObject);
-        GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-        Instantiate(instance);
+        GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+        Instantiate(prefab);
     }
 
     protected override void userTriggeredAction(SmoothMoves.UserTriggerEvent triggerEvent)
@@ -64,8 +64,8 @@ public class KnightWrapper : CharacterWrapperAbstract, CharacterInterface, Enemy
         // knight then returns along the reversed path.
         if (triggerEvent.animationName == "dead" && triggerEvent.boneName == "head") {
             Destroy(this.gameObject);
-            GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-            Instantiate(instance);
+            GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+            Instantiate(prefab);
         }
         else if (triggerEvent.animationName == "attack" && triggerEvent.boneName == "Body" && triggerEvent.frame >= 20) {
             //移動終了
@@ -120,8 +120,8 @@ public class KnightWrapper : CharacterWrapperAbstract, CharacterInterface, Enemy
     void attack3 () {
         this.characterAnimation.CrossFade("attack3");
         this.characterAnimation.CrossFadeQueued("idle");
-        GameObject instance = Resources.Load("Prefabs/Characters/ButterflyPrefab") as GameObject;
-        Instantiate(instance);
+        GameObject prefab = Resources.Load("Prefabs/Characters/ButterflyPrefab") as GameObject;
+        Instantiate(prefab);
     }
 
     void chooseAction () {

@@ -18,8 +18,8 @@ public class OniWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyInt
 
     public override void dead () {
         Destroy(this.gameObject);
-        GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-        Instantiate(instance);
+        GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+        Instantiate(prefab);
     }
 
     #region implemented abstract members of EnemyInterface

@@ -35,8 +35,8 @@ public class PonyWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyIn
 
         if (triggerEvent.animationName == "dead" && triggerEvent.boneName == "head") {
             Destroy(this.gameObject);
-            GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-            Instantiate(instance);
+            GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+            Instantiate(prefab);
         }
     }
 

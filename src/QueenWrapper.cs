@@ -57,8 +57,8 @@ public class QueenWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyI
         stoppedForDead = true;
         StageDataController.GetInstance().fightBossState = StageDataController.BossStateType.DESTROYED;
         Destroy(this.gameObject);
-        GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-        Instantiate(instance);
+        GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+        Instantiate(prefab);
     }
 
     protected override void userTriggeredAction(SmoothMoves.UserTriggerEvent triggerEvent)
@@ -66,8 +66,8 @@ public class QueenWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyI
         base.userTriggeredAction(triggerEvent);
         if (triggerEvent.animationName == "dead" && triggerEvent.boneName == "head") {
             Destroy(this.gameObject);
-            GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-            Instantiate(instance);
+            GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+            Instantiate(prefab);
             // The object is being destroyed, so no other trigger is handled.
             return;
         }
@@ -106,8 +106,8 @@ public class QueenWrapper : CharacterWrapperAbstract, CharacterInterface, EnemyI
         // 30–40 inclusive.
         int enemyNum = Random.Range(0, 5);
         int attr = Random.Range(30, 41);
-        GameObject enemyInstance = Resources.Load("Prefabs/Characters/" + enemyPrefabName[enemyNum]) as GameObject;
-        GameObject instance = StageDataController.GetInstance().instantiateEnemy(enemyInstance, 1.2f);
+        GameObject enemyPrefab = Resources.Load("Prefabs/Characters/" + enemyPrefabName[enemyNum]) as GameObject;
+        GameObject instance = StageDataController.GetInstance().instantiateEnemy(enemyPrefab, 1.2f);
         instance.transform.parent = EnemyContainerController.GetInstance().transform;
         StageDataController.addDifficultyOnEnemy(instance.GetComponent<CharacterWrapperAbstract>(), attr);
         instance.GetComponent<CharacterWrapperAbstract>().setAttribute(0);

@@ -44,8 +44,8 @@ public class SamuraiWrapper : CharacterWrapperAbstract {
     /// </summary>
     public override void dead () {
         Destroy(this.gameObject);
-        GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-        Instantiate(instance);
+        GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+        Instantiate(prefab);
         this.gameOverDelegate();
     }
 
@@ -284,8 +284,8 @@ public class SamuraiWrapper : CharacterWrapperAbstract {
         }
 
         // 陣を出現させる
-        GameObject magicRuneInstance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/MgicRuneEffect");
-        GameObject magicRuneEffect = Instantiate(magicRuneInstance) as GameObject;
+        GameObject magicRunePrefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/MgicRuneEffect");
+        GameObject magicRuneEffect = Instantiate(magicRunePrefab) as GameObject;
         // The rune is attached to the hero 70 units up, whichever skill fired.
         magicRuneEffect.transform.parent = this.transform;
         magicRuneEffect.transform.localPosition = new Vector3(0f, 70f, 10f);

@@ -15,8 +15,8 @@ public class ShinobiWrapper : CharacterWrapperAbstract, CharacterInterface, Enem
 		
     public override void dead () {
         Destroy(this.gameObject);
-        GameObject instance = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
-        Instantiate(instance);
+        GameObject prefab = PrefabResourceLoader.GetInstance().loadPrefabFromPath("Prefabs/Effects/BloodScreenEffect");
+        Instantiate(prefab);
     }
 
     #region implemented abstract members of EnemyInterface

@@ -476,9 +476,9 @@ public class SkillEffectController : EL_Singleton<SkillEffectController>{
 		foreach (CharacterWrapperAbstract enemy in enemyArray){
 			GameObject effectObject = instantiateEffect(type, mainCharacter);
 			effectList.Add(effectObject);
-			Vector3 emenTmpVector = enemy.transform.position;
-			emenTmpVector.z-=10;
-			effectObject.transform.position = emenTmpVector;
+			Vector3 enemyTmpVector = enemy.transform.position;
+			enemyTmpVector.z-=10;
+			effectObject.transform.position = enemyTmpVector;
 		}
 		if (skill == SkillEffect.PARALYZE01){
 			EnemyContainerController.GetInstance().paralizeTime = 2f;

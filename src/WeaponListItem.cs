@@ -72,13 +72,13 @@ public class WeaponListItem : MonoBehaviour
 	private void getSwordImg (int katanaType)
 	{
 		//レベルによって武器のテクスチャを変化させる
-		WeaponDataList wwdl = WeaponDataController.GetInstance ().weaponDataListList [katanaType];
+		WeaponDataList weaponDataList = WeaponDataController.GetInstance ().weaponDataListList [katanaType];
 		int level = WeaponDataController.GetInstance ().getCurrentWeaponLevel (katanaType);
 		// Runs before getData on every lookup.
-		wwdl.initIdArrayPosHash ();
-		WeaponData wd = wwdl.getData (level);
+		weaponDataList.initIdArrayPosHash ();
+		WeaponData weaponData = weaponDataList.getData (level);
 
-		if (wd.level < WeaponCollisionController.KATANA_FIRSTFORM_MAXLEVEL) {
+		if (weaponData.level < WeaponCollisionController.KATANA_FIRSTFORM_MAXLEVEL) {
 			switch (katanaType) {
 			case WeaponCollisionController.KATANATYPE_FIRE:
 				//FireSword
@@ -93,7 +93,7 @@ public class WeaponListItem : MonoBehaviour
 				setSwordImg ("watersword_s");
 				break;
 			}
-		} else if (wd.level < WeaponCollisionController.KATANA_SECONDFORM_MAXLEVEL) {
+		} else if (weaponData.level < WeaponCollisionController.KATANA_SECONDFORM_MAXLEVEL) {
 			switch (katanaType) {
 			case WeaponCollisionController.KATANATYPE_FIRE:
 				//FireSword
