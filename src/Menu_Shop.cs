@@ -136,7 +136,7 @@ public class Menu_Shop : EX2D_GUIController {
 			ItemShop.requestPurchase("gold"+tokens[1]);
 		}
 		else if(tokens[0].Contains("ButtonAdRemover")){
-			ItemShop.requestPurchase(ItemShop.ITEM_ID_ADSREMOVER);
+			ItemShop.requestPurchase("adsremover");
 		}
 		else if(tokens[0].Contains("BuyButton")){
 		  	GUIManager.GetMenu("Menu_BuyWeapon").GetComponent<Menu_BuyWeapon>().katanaType = buttonWeaponType;
